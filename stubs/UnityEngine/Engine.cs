@@ -29,6 +29,7 @@ namespace UnityEngine
 		/// <summary>Clears every scene object, resource, scene builder, clock and stored input.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject o in objects) { o.destroyed = true; foreach (Component c in o.components) c.destroyed = true; }
 			objects.Clear(); pendingDestroy.Clear(); toWake.Clear(); scenes.Clear();
 			pendingLevel = null; frameCount = 0; building = false;
 			Time.Reset(); Resources.registry.Clear(); PlayerPrefs.prefs.Clear(); Input.Reset(); GUI.Reset();
@@ -38,22 +39,29 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, Action builder) { scenes[name] = builder; }
 
-		internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(o => !o.destroyed).ToList(); }
+		/// <summary>The objects of the scene (prefabs left out), in creation order.</summary>
+		public static IEnumerable<GameObject> SceneObjects() { return objects.Where(o => !o.destroyed).ToList(); }
 
 		/// <summary>Builds a scene at once, as the first scene at start-up.</summary>
 		public static void LoadLevelNow(string name)
 		{
 			foreach (GameObject go in SceneObjects().Where(o => o.transform.parent == null && !o.keepOnLoad)) DestroyNow(go);
 			List<GameObject> survivors = SceneObjects().ToList();
-			building = true;
-			scenes[name]();
-			building = false;
 			Application.loadedLevelName = name;
+			Build(scenes[name]);
+			int index = scenes.Keys.ToList().IndexOf(name);
+			foreach (GameObject go in survivors) go.SendMessage("OnLevelWasLoaded", index);
+		}
+
+		/// <summary>Runs a builder that creates and fills objects, then wakes them: fields are set before Awake.</summary>
+		public static void Build(Action builder)
+		{
+			building = true;
+			builder();
+			building = false;
 			List<Component> wake = toWake.ToList();
 			toWake.Clear();
 			foreach (Component c in wake) Woken(c);
-			int index = scenes.Keys.ToList().IndexOf(name);
-			foreach (GameObject go in survivors) go.SendMessage("OnLevelWasLoaded", index);
 		}
 
 		internal static void Woken(Component c)

@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>One run of the host, as the program runs it, on a fresh data folder and captured output.</summary>
+public sealed class Session
+{
+	public readonly StringWriter Out = new StringWriter();
+	public readonly string Data = Path.Combine(Path.GetTempPath(), "s3d-" + Guid.NewGuid().ToString("N"));
+	public readonly Host Host;
+
+	public Session(string scene = "mainmenu", Action<string> prepareData = null)
+	{
+		Directory.CreateDirectory(Data);
+		if (prepareData != null) prepareData(Data);
+		Host = new Host(Data, Out);
+		Host.Start(scene);
+	}
+
+	public string Output { get { return Out.ToString(); } }
+
+	public Session Do(params string[] lines)
+	{
+		foreach (string line in lines) Host.Run(line);
+		return this;
+	}
+
+	static string At(Vector2 p) { return FormattableString.Invariant($"{p.x} {p.y}"); }
+
+	public Session Tap(string objectName) { return Do("tap " + At(Host.PointOf(objectName))); }
+	public Session Hold(string objectName, float seconds) { return Do(FormattableString.Invariant($"hold {At(Host.PointOf(objectName))} {seconds}")); }
+
+	/// <summary>Taps the centre of the first control of the last GUI pass whose text is given.</summary>
+	public Session Press(string text)
+	{
+		GUIControl c = GUI.LastPass.FirstOrDefault(x => x.text == text);
+		Assert.True(c != null, "no control " + text + " in:\n" + Host.Screen());
+		return Do("tap " + At(new Vector2(c.rect.x + c.rect.width / 2, c.rect.y + c.rect.height / 2)));
+	}
+
+	public bool Shows(string text) { return GUI.LastPass.Any(c => c.text == text); }
+
+	/// <summary>The sketcher with a new empty scene, reached from the main menu.</summary>
+	public static Session Sketcher()
+	{
+		Session s = new Session();
+		return s.Tap("ButtonNew").Do("wait 1");
+	}
+}
