@@ -73,7 +73,7 @@ public class Host
 		Resources.Register("gridlineMajor", LinePrefab("gridlineMajor", 2));
 		Resources.Register("gridlineMinor", LinePrefab("gridlineMinor", 2));
 		LineRenderer box = LinePrefab("boxLine", 5).GetComponent<LineRenderer>(), side = LinePrefab("sideLine", 2).GetComponent<LineRenderer>();
-		foreach (string shape in Shapes) Resources.Register("stdObject_" + shape, ShapePrefab("stdObject_" + shape, UnitCube(), box, side));
+		foreach (string shape in Shapes) Resources.Register("stdObject_" + shape, ShapePrefab("stdObject_" + shape, UnitCube(shape == "plane" ? 0 : 1), box, side));
 		Resources.Register("objObject", ShapePrefab("objObject", new Mesh(), box, side));
 	}
 
@@ -140,8 +140,8 @@ public class Host
 		return go;
 	}
 
-	/// <summary>A unit cube: four corners a face, each with the face's normal and uvs, two triangles a face.</summary>
-	static Mesh UnitCube()
+	/// <summary>A unit cube: four corners a face, each with the face's normal and uvs, two triangles a face; the plane's is flat (height 0).</summary>
+	static Mesh UnitCube(float height)
 	{
 		List<Vector3> v = new List<Vector3>(), n = new List<Vector3>();
 		List<Vector2> uv = new List<Vector2>();
@@ -154,7 +154,7 @@ public class Host
 			for (int i = 0; i < 4; i++)
 			{
 				float s = i == 1 || i == 2 ? 1 : -1, r = i >= 2 ? 1 : -1;
-				v.Add((normal + a * s + b * r) * 0.5f);
+				v.Add(Vector3.Scale((normal + a * s + b * r) * 0.5f, new Vector3(1, height, 1)));
 				n.Add(normal);
 				uv.Add(new Vector2((s + 1) / 2, (r + 1) / 2));
 			}

@@ -15,7 +15,7 @@ public class SensorRotationListener : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		Sensor.Activate(Sensor.Type.RotationVector);
-		Sensor.Information info = Sensor.Get (Sensor.Type.Accelerometer);
+		Sensor.Information info = Sensor.Get (Sensor.Type.RotationVector);
 		
 		if (!info.active){
 			OnDestroy();
@@ -64,13 +64,13 @@ public class SensorRotationListener : MonoBehaviour {
 				go[i].collider.enabled = true;
 			}
 			GameObject.Find("Floor").GetComponent<floor>().suppressFloor = false;
-			Sensor.Deactivate(Sensor.Type.Accelerometer);
+			Sensor.Deactivate(Sensor.Type.RotationVector);
 			Destroy (this);
 			
 		}
 	}
 	
 	void OnDestroy(){
-		Sensor.Deactivate(Sensor.Type.Accelerometer);
+		Sensor.Deactivate(Sensor.Type.RotationVector);
 	}
 }

@@ -1379,6 +1379,7 @@ public class stdObjectMenuActions : MonoBehaviour {
 			// Change associated let pie for the parent
 			if(parentHasMoreMembers)
 			{
+				_parent.GetComponent<stdObject>().parent = null;
 				myPies = _parent.GetComponents<PieMenu>();
 				foreach(PieMenu mPie in myPies)
 				{

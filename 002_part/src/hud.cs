@@ -100,7 +100,7 @@ void Start() {
 void OnGUI () {
 	// Top messages use x = Screen.width/2 - 330 and width 660 to centre the box. On a 1024 px wide
 	// screen the box spans x 182 to 842.
-	if (showSphereExportMessage) {GUI.Box(new Rect(Screen.width/2-330, 10, 660, 50), "Can't export just one sphere-type object", messageStyle); }	
+	if (showSphereExportMessage) {GUI.Box(new Rect(Screen.width/2-330, 10, 660, 50), "Can't export just one sphere-type object", messageStyle); StartCoroutine(_waitSphereExportMessage()); }	
 	if (showExportedMessage) {GUI.Box(new Rect(Screen.width/2-330, 10, 660, 50), "OBJ exported to " + Application.persistentDataPath, messageStyle); StartCoroutine(_waitExported());	}
 	if (showNothingExportMessage) {GUI.Box(new Rect(Screen.width/2-330, 10, 660, 50), "Nothing to export", messageStyle); StartCoroutine(_waitNothingExportMessage()); }	
 	if (showNothingSaveMessage) {GUI.Box(new Rect(Screen.width/2-330, 10, 660, 50), "Nothing to save", messageStyle); StartCoroutine(_waitNothingSaveMessage()); }

@@ -42,8 +42,6 @@ public class saveScene : MonoBehaviour
 	void SaveScene()
 	{
 		StreamWriter sw = null;
-		// fileName is already a full path after Start, so prefixing it again gives a doubled path.
-		fileName = _dataPath + fileName;
 		sw = File.CreateText(fileName);
 		sw.WriteLine("hi");
 		sw.Close();
@@ -53,6 +51,8 @@ public class saveScene : MonoBehaviour
 	{
 		if(writeFile)
 		{
+			SaveScene();
+			writeFile = false;
 		}
 	}
 }
