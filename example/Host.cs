@@ -38,7 +38,7 @@ public class Host
 		Engine.RegisterScene("vibration", BuildVibration);
 	}
 
-	/// <summary>Creates the persistent TransitionManager object, then loads the first scene.</summary>
+	/// <summary>Creates the persistent TransitionManager object, loads the first scene and runs its first frame.</summary>
 	public void Start(string scene)
 	{
 		Engine.Build(() =>
@@ -55,6 +55,7 @@ public class Host
 			tm.AddComponent<AudioSource>();
 		});
 		Engine.LoadLevelNow(scene);
+		Engine.Frame();
 	}
 
 	// ---- resources ----

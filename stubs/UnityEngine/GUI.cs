@@ -102,7 +102,6 @@ namespace UnityEngine
 		}
 
 		public static void Box(Rect r, string text, GUIStyle style) { Record("box", r, text); }
-		public static void Box(Rect r, string text) { Record("box", r, text); }
 		public static void Label(Rect r, string text) { Record("label", r, text); }
 
 		public static string TextField(Rect r, string text)

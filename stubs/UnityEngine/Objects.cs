@@ -32,7 +32,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
 
-		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, position, rotation); }
 		public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.pendingDestroy.Add(obj); }
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
@@ -49,7 +48,6 @@ namespace UnityEngine
 		internal bool inScene, keepOnLoad;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 
 		internal GameObject(string name, bool inScene)
@@ -69,7 +67,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -112,7 +109,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public Collider collider { get { return gameObject.collider; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
-		public Camera camera { get { return gameObject.camera; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : class { return gameObject.GetComponents<T>(); }
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
@@ -150,7 +146,7 @@ namespace UnityEngine
 		internal int resumeFrame;
 	}
 
-	public sealed class Transform : Component, IEnumerable
+	public sealed class Transform : Component
 	{
 		Transform _parent;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -203,7 +199,5 @@ namespace UnityEngine
 			Vector3 l = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
 			return new Vector3(l.x / s.x, l.y / s.y, l.z / s.z);
 		}
-
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}
 }
