@@ -6,17 +6,7 @@ using Xunit;
 
 public class HudFilesTests
 {
-	/// <summary>Adds a shape from the instance menu at floor point (x, 0, 0) and lets it rest.</summary>
-	private static Session Add(Session s, string icon, float x)
-	{
-		Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, 0, 0));
-		return s.Do(FormattableString.Invariant($"tap {p.x} {Screen.height - p.y}"), "wait 0.3").Press(icon).Do("wait 2");
-	}
-
-	private static Session Cubes(params float[] xs) { Session s = Session.Sketcher(); foreach (float x in xs) Add(s, "icon-newcube", x); return s; }
-
 	private static GameObject Find(string name) { return GameObject.Find(name); }
-	private static string[] Menu(string name) { return Find(name).GetComponents<PieMenu>().First(m => m.menuName == "MainMenu").commands; }
 	private static TBDragOrbit Orbit() { return Camera.main.GetComponent<TBDragOrbit>(); }
 
 	/// <summary>Pauses, then taps a pause button twice (arm, act).</summary>
@@ -25,15 +15,15 @@ public class HudFilesTests
 	[Fact]
 	public void HudLocksAllTogglesGravityAndPinsTheCamera()
 	{
-		Session s = Cubes(0).Press("icon-lockall").Do("wait 0.1");
+		Session s = Session.Cubes(0, 0).Press("icon-lockall").Do("wait 0.1");
 		Assert.Equal(RigidbodyConstraints.FreezeAll, Find("cube_0").rigidbody.constraints);
-		Assert.Equal(new[] { "", "", "", "Unlock", "", "", "", "" }, Menu("cube_0"));
+		Assert.Equal(new[] { "", "", "", "Unlock", "", "", "", "" }, Session.MainMenu("cube_0"));
 		Assert.True(s.Shows("All objects locked"));
 		s.Press("icon-unlockall").Do("wait 0.1");
-		Assert.Equal("Lock", Menu("cube_0")[3]);
+		Assert.Equal("Lock", Session.MainMenu("cube_0")[3]);
 		s.Press("icon-gravityalloff").Do("wait 0.1");
 		Assert.False(Find("cube_0").rigidbody.useGravity);
-		Assert.Equal("GravityOn", Menu("cube_0")[1]);
+		Assert.Equal("GravityOn", Session.MainMenu("cube_0")[1]);
 		s.Press("icon-camtopunsel").Do("wait 0.1");
 		Assert.Equal(90f, Orbit().pitch);
 		Assert.True(s.Shows("icon-camtop") && s.Shows("Top camera enabled"));
@@ -48,7 +38,7 @@ public class HudFilesTests
 	[Fact]
 	public void PauseMenuArmsOnFirstTapMutesVibratesAndLeaves()
 	{
-		Session s = Cubes(0).Do("key Menu", "wait 0.1");
+		Session s = Session.Cubes(0, 0).Do("key Menu", "wait 0.1");
 		float t = Time.time;
 		s.Press("icon-new").Do("wait 0.1").Press("icon-load").Do("wait 0.5");
 		Assert.Equal(t, Time.time);
@@ -70,7 +60,7 @@ public class HudFilesTests
 	[Fact]
 	public void SaveWritesTheSceneAndLoadRebuildsIt()
 	{
-		Session s = Cubes(2);
+		Session s = Session.Cubes(0, 2);
 		Twice(s, "icon-save").Do("type mine").Press("Save").Do("wait 0.1");
 		string[] f = File.ReadAllLines(Path.Combine(s.Data, "mine.s3d")).Single().Split(' ');
 		Assert.Equal(new[] { "cube_0", "null", "LBlue", "False", "True" }, f.Take(1).Concat(f.Skip(11)));
@@ -88,7 +78,7 @@ public class HudFilesTests
 		Assert.True(s.Shows("Nothing to save"));
 		Assert.False(s.Shows("Save"));
 		s.Do("key Menu", "wait 0.5");
-		Twice(Add(s, "icon-newcube", 0), "icon-save").Press("Save").Do("wait 0.1");
+		Twice(s.Add("icon-newcube", 0, 0), "icon-save").Press("Save").Do("wait 0.1");
 		Assert.True(s.Shows("Save"));
 		Assert.Empty(Directory.GetFiles(s.Data));
 	}
@@ -96,7 +86,7 @@ public class HudFilesTests
 	[Fact]
 	public void ExportWritesObjAndMtl()
 	{
-		Session s = Cubes(2);
+		Session s = Session.Cubes(0, 2);
 		Twice(s, "icon-export").Do("type model").Press("Export").Do("wait 0.1");
 		string[] obj = File.ReadAllLines(Path.Combine(s.Data, "model.obj"));
 		Assert.Contains("mtllib model.mtl", obj);
@@ -112,7 +102,7 @@ public class HudFilesTests
 		Session s = Twice(Session.Sketcher(), "icon-export");
 		Assert.True(s.Shows("Nothing to export"));
 		s.Do("key Menu", "wait 0.5");
-		Twice(Add(s, "icon-newsphere", 0), "icon-export");
+		Twice(s.Add("icon-newsphere", 0, 0), "icon-export");
 		Assert.True(s.Shows("Can't export just one sphere-type object"));
 		s.Do("key Menu", "wait 2");
 		Assert.False(s.Shows("Can't export just one sphere-type object"));
@@ -121,7 +111,7 @@ public class HudFilesTests
 	[Fact]
 	public void AnObjectDraggedOffTheFloorFallsAndIsDeleted()
 	{
-		Session s = Cubes(0).Do("wait 0.5");
+		Session s = Session.Cubes(0, 0).Do("wait 0.5");
 		Vector2 p = Host.PointOf("cube_0");
 		s.Do(FormattableString.Invariant($"drag {p.x} {p.y} 10 {p.y}"));
 		string fell = "Object deleted as it fell through the floor!";
@@ -135,7 +125,7 @@ public class HudFilesTests
 	[Fact]
 	public void ASavedSceneReadsBackWithParentsLocksAndGravity()
 	{
-		Session s = Cubes(-2, 2);
+		Session s = Session.Cubes(0, -2, 2);
 		GameObject child = Find("cube_0");
 		child.GetComponent<stdObject>().parent = Find("cube_1").transform;
 		child.transform.rotation = Quaternion.Euler(0, 30, 0);
@@ -148,16 +138,16 @@ public class HudFilesTests
 		s.Do("wait 1");
 		Assert.NotSame(child, Find("cube_0"));
 		Assert.Same(Find("cube_1").transform, Find("cube_0").GetComponent<stdObject>().parent);
-		Assert.Equal(new[] { "Ungroup", "GravityOn", "Delete", "Lock" }, Menu("cube_0").Take(4));
+		Assert.Equal(new[] { "Ungroup", "GravityOn", "Delete", "Lock" }, Session.MainMenu("cube_0").Take(4));
 		Assert.Equal(30, Find("cube_0").transform.rotation.eulerAngles.y, 2);
 		Assert.Equal(RigidbodyConstraints.FreezeAll, Find("cube_1").rigidbody.constraints);
-		Assert.Equal(new[] { "", "", "", "Unlock" }, Menu("cube_1").Take(4));
+		Assert.Equal(new[] { "", "", "", "Unlock" }, Session.MainMenu("cube_1").Take(4));
 	}
 
 	[Fact]
 	public void ExportOffsetsFaceIndicesByTheObjectsBefore()
 	{
-		Session s = Cubes(-2, 2);
+		Session s = Session.Cubes(0, -2, 2);
 		string file = Path.Combine(s.Data, "two.obj");
 		Find("TransitionManager").GetComponent<ObjExporter>().ExportOBJ(file, "two.obj");
 		string[] groups = File.ReadAllText(file).Split("g cube_1");
@@ -170,7 +160,7 @@ public class HudFilesTests
 	[Fact]
 	public void TheFallenLeaderLeavesItsMembersUnlinked()
 	{
-		Session s = Cubes(-2, 2);
+		Session s = Session.Cubes(0, -2, 2);
 		Find("cube_1").GetComponent<stdObject>().parent = Find("cube_0").transform;
 		Find("cube_0").transform.position = new Vector3(-8, 0.5f, 0);
 		s.Do("wait 3");

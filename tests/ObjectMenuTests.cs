@@ -8,17 +8,6 @@ public class ObjectMenuTests
 {
 	static readonly string[] Colours = { "Red", "Pink", "Purple", "Blue", "LBlue", "Green", "LGreen", "Yellow", "Orange", "Brown" };
 
-	/// <summary>The sketcher with a cube_N made through the instance menu at (x, 0.5, -1) for each x.</summary>
-	static Session Sketch(params float[] xs)
-	{
-		Session s = Session.Sketcher();
-		foreach (float x in xs)
-		{
-			Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, 0, -1));
-			s.Do(FormattableString.Invariant($"tap {p.x} {Screen.height - p.y}"), "wait 0.5").Press("icon-newcube").Do("wait 2");
-		}
-		return s;
-	}
 
 	/// <summary>Closes any menu (a tap on the sky), then taps the object until its main menu shows.</summary>
 	static Session Open(Session s, string name)
@@ -33,20 +22,13 @@ public class ObjectMenuTests
 		s.Press("icon-setgroup").Do("wait 0.5");
 	}
 
-	static string[] Slots(string name) { return GameObject.Find(name).GetComponents<PieMenu>().First(p => p.menuName == "MainMenu").commands; }
 	static Vector3 At(string name) { return GameObject.Find(name).transform.position; }
 	static stdObject Std(string name) { return GameObject.Find(name).GetComponent<stdObject>(); }
-
-	static void DragBy(Session s, string name, float dx, float dy)
-	{
-		Vector2 a = Host.PointOf(name);
-		s.Do(FormattableString.Invariant($"drag {a.x} {a.y} {a.x + dx} {a.y + dy}"), "wait 0.5");
-	}
 
 	[Fact]
 	public void CloneGravityLockAndDeleteActOnTheChosenObject()
 	{
-		Session s = Sketch(0);
+		Session s = Session.Cubes(-1, 0);
 		Open(s, "cube_0").Press("icon-clone").Do("wait 0.1");
 		Assert.True(s.Shows("Object cloned"));
 		Vector3 clone = At("cube_0_1");
@@ -54,12 +36,12 @@ public class ObjectMenuTests
 
 		Open(s, "cube_0").Press("icon-gravityoff").Do("wait 0.6");
 		Assert.False(GameObject.Find("cube_0").rigidbody.useGravity);
-		Assert.Equal("GravityOn", Slots("cube_0")[1]);
+		Assert.Equal("GravityOn", Session.MainMenu("cube_0")[1]);
 		Open(s, "cube_0").Press("icon-lock").Do("wait 0.6");
 		Assert.Equal(RigidbodyConstraints.FreezeAll, GameObject.Find("cube_0").rigidbody.constraints);
-		Assert.Equal(new[] { "", "", "", "Unlock", "", "", "", "" }, Slots("cube_0"));
+		Assert.Equal(new[] { "", "", "", "Unlock", "", "", "", "" }, Session.MainMenu("cube_0"));
 		Open(s, "cube_0").Press("icon-unlock").Do("wait 0.6");
-		Assert.Equal(new[] { "GroupMenu", "GravityOn", "Delete", "Lock", "Clone", "RotateAxisMenu", "ColourMenu", "ScaleAxisMenu" }, Slots("cube_0"));
+		Assert.Equal(new[] { "GroupMenu", "GravityOn", "Delete", "Lock", "Clone", "RotateAxisMenu", "ColourMenu", "ScaleAxisMenu" }, Session.MainMenu("cube_0"));
 
 		Open(s, "cube_0_1").Press("icon-delete").Do("wait 0.3");
 		Assert.True(s.Shows("Object deleted"));
@@ -72,7 +54,7 @@ public class ObjectMenuTests
 	[Fact]
 	public void ColoursReachTheGroupAndKeepTransparency()
 	{
-		Session s = Sketch(0, -2.5f);
+		Session s = Session.Cubes(-1, 0, -2.5f);
 		Group(s, "cube_0", "cube_1");
 		Open(s, "cube_0").Press("icon-colour").Do("wait 0.3").Press("icon-settransop").Do("wait 0.5");
 		foreach (string c in Colours)
@@ -89,7 +71,7 @@ public class ObjectMenuTests
 	[Fact]
 	public void GroupDragAndUngroup()
 	{
-		Session s = Sketch(0, -2.5f, 2.5f);
+		Session s = Session.Cubes(-1, 0, -2.5f, 2.5f);
 		Open(s, "cube_0").Press("icon-group").Do("wait 0.1");
 		Assert.True(s.Shows("Select objects to group"));
 		s.Do("wait 0.4").Tap("cube_1").Do("wait 0.5").Tap("cube_2").Do("wait 0.5");
@@ -97,29 +79,29 @@ public class ObjectMenuTests
 		{
 			Assert.Equal("cube_0", Std(m).parent.name);
 			Assert.True(GameObject.Find(m).GetComponent<calculateSubBounds>().boundsEnabled);
-			Assert.Equal("Ungroup", Slots(m)[0]);
+			Assert.Equal("Ungroup", Session.MainMenu(m)[0]);
 		}
 		s.Press("icon-setgroup").Do("wait 0.1");
 		Assert.True(s.Shows("Group created"));
-		Assert.Equal("Ungroup", Slots("cube_0")[0]);
+		Assert.Equal("Ungroup", Session.MainMenu("cube_0")[0]);
 
 		Open(s, "cube_1").Press("icon-ungroup").Do("wait 0.1");
 		Assert.True(s.Shows("Object ungrouped"));
 		Assert.Null(Std("cube_1").parent);
 		Open(s, "cube_2").Press("icon-ungroup").Do("wait 0.1");
 		Assert.True(s.Shows("Group removed"));
-		Assert.Equal("GroupMenu", Slots("cube_0")[0]);
+		Assert.Equal("GroupMenu", Session.MainMenu("cube_0")[0]);
 	}
 
 	[Fact]
 	public void DraggedLeaderMovesItsUnlockedMembersOnly()
 	{
-		Session s = Sketch(0, -2.5f, 2.5f);
+		Session s = Session.Cubes(-1, 0, -2.5f, 2.5f);
 		Group(s, "cube_0", "cube_1", "cube_2");
 		Open(s, "cube_2").Press("icon-lock").Do("wait 0.6");
 		Vector3 leader = At("cube_0"), free = At("cube_1"), locked = At("cube_2");
 		s.Do("tap 640 40", "wait 0.5");
-		DragBy(s, "cube_0", 100, 40);
+		s.Do(Session.Drag("cube_0", 100, 40), "wait 0.5");
 		Vector3 moved = At("cube_0") - leader;
 		Assert.True(moved.magnitude > 0.5f);
 		Assert.True((At("cube_1") - free - moved).magnitude < 0.01f);
@@ -129,22 +111,22 @@ public class ObjectMenuTests
 	[Fact]
 	public void UnlockRebuildsTheMenuFromGroupAndGravity()
 	{
-		Session s = Sketch(0, -2.5f);
+		Session s = Session.Cubes(-1, 0, -2.5f);
 		Group(s, "cube_0", "cube_1");
 		// A tap on a locked object while grouping joins it but leaves its locked menu.
 		Open(s, "cube_1").Press("icon-ungroup").Do("wait 0.5");
 		Open(s, "cube_1").Press("icon-lock").Do("wait 0.6");
 		Group(s, "cube_0", "cube_1");
 		Assert.Equal("cube_0", Std("cube_1").parent.name);
-		Assert.Equal(new[] { "", "", "", "Unlock", "", "", "", "" }, Slots("cube_1"));
+		Assert.Equal(new[] { "", "", "", "Unlock", "", "", "", "" }, Session.MainMenu("cube_1"));
 		Open(s, "cube_1").Press("icon-unlock").Do("wait 0.6");
-		Assert.Equal("Ungroup", Slots("cube_1")[0]);
+		Assert.Equal("Ungroup", Session.MainMenu("cube_1")[0]);
 
 		// Once its last member leaves, the leader is a lone object again.
 		Open(s, "cube_1").Press("icon-ungroup").Do("wait 0.5");
 		Assert.Null(Std("cube_0").parent);
 		Open(s, "cube_0").Press("icon-lock").Do("wait 0.6");
 		Open(s, "cube_0").Press("icon-unlock").Do("wait 0.6");
-		Assert.Equal(new[] { "GroupMenu", "GravityOff" }, Slots("cube_0").Take(2));
+		Assert.Equal(new[] { "GroupMenu", "GravityOff" }, Session.MainMenu("cube_0").Take(2));
 	}
 }

@@ -44,6 +44,47 @@ public sealed class Session
 
 	public bool Shows(string text) { return GUI.LastPass.Any(c => c.text == text); }
 
+	/// <summary>The screen point "X Y" of the floor at world point (x, 0, z).</summary>
+	public static string AtFloor(float x, float z)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z));
+		return At(new Vector2(p.x, Screen.height - p.y));
+	}
+
+	public static string TapFloor(float x, float z) { return "tap " + AtFloor(x, z); }
+
+	/// <summary>A drag line from the object's screen point, by (dx, dy) pixels.</summary>
+	public static string Drag(string objectName, float dx, float dy)
+	{
+		Vector2 p = Host.PointOf(objectName);
+		return "drag " + At(p) + " " + At(new Vector2(p.x + dx, p.y + dy));
+	}
+
+	/// <summary>Taps the floor at (x, 0, z), chooses the shape's icon from the menu shown and lets the shape rest.</summary>
+	public Session Add(string icon, float x, float z)
+	{
+		return Do(TapFloor(x, z), "wait 0.5").Press(icon).Do("wait 2");
+	}
+
+	/// <summary>The sketcher with a cube_N rested at (x, 0.5, z) for each x.</summary>
+	public static Session Cubes(float z, params float[] xs)
+	{
+		Session s = Sketcher();
+		foreach (float x in xs) s.Add("icon-newcube", x, z);
+		return s;
+	}
+
+	/// <summary>The commands of the object's MainMenu pie.</summary>
+	public static string[] MainMenu(string objectName)
+	{
+		return GameObject.Find(objectName).GetComponents<PieMenu>().First(m => m.menuName == "MainMenu").commands;
+	}
+
+	public static void Near(Vector3 expected, Vector3 actual)
+	{
+		Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + ", got " + actual);
+	}
+
 	/// <summary>The sketcher with a new empty scene, reached from the main menu.</summary>
 	public static Session Sketcher()
 	{

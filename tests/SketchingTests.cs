@@ -6,52 +6,28 @@ using Xunit;
 
 public class SketchingTests
 {
-	/// <summary>The screen point "X Y" of the floor at world point (x, 0, z).</summary>
-	private static string AtFloor(float x, float z)
-	{
-		Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z));
-		return FormattableString.Invariant($"{p.x} {Screen.height - p.y}");
-	}
-
-	private static string TapFloor(float x, float z) { return "tap " + AtFloor(x, z); }
-
-	private static string Drag(string name, float dx, float dy)
-	{
-		Vector2 p = Host.PointOf(name);
-		return FormattableString.Invariant($"drag {p.x} {p.y} {p.x + dx} {p.y + dy}");
-	}
-
 	private static GameObject Find(string name) { return GameObject.Find(name); }
 	private static Transform Target() { return Camera.main.GetComponent<TBDragOrbit>().target; }
 	private static bool Box(string name) { return Find(name).GetComponent<calculateBounds>().boundsEnabled; }
 
 	private const string Vibrate = "android: com.unity3d.Plugin.VibratorPluginActivity.Vibrate(50)\n";
 
-	private static void Near(Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + ", got " + actual); }
-
-	/// <summary>A sketch with a cube at each of the given floor points, each left to rest.</summary>
-	private static Session Cubes(params float[] xs)
-	{
-		Session s = Session.Sketcher();
-		foreach (float x in xs) s.Do(TapFloor(x, 0), "wait 0.5").Press("icon-newcube").Do("wait 1.5");
-		return s;
-	}
 
 	[Fact]
 	public void TapOrHoldOnTheFloorPlacesTheSpawnPoint()
 	{
-		Session s = Cubes(-2).Tap("cube_0").Do("wait 0.5");
+		Session s = Session.Cubes(0, -2).Tap("cube_0").Do("wait 0.5");
 		Assert.True(Box("cube_0"));
-		s.Do(TapFloor(1, 2));
-		Near(new Vector3(1, 1, 2), Find("Instance").transform.position);
+		s.Do(Session.TapFloor(1, 2));
+		Session.Near(new Vector3(1, 1, 2), Find("Instance").transform.position);
 		Assert.False(Box("cube_0"));
 		Assert.Equal("Instance", Target().name);
 		Assert.True(s.Shows("icon-newcube"));
 
 		s.Do("wait 0.5", "tap 1000 100", "wait 0.5");
 		Assert.False(s.Shows("icon-newcube"));
-		s.Do("hold " + AtFloor(-1, 1) + " 1");
-		Near(new Vector3(-1, 1, 1), Find("Instance").transform.position);
+		s.Do("hold " + Session.AtFloor(-1, 1) + " 1");
+		Session.Near(new Vector3(-1, 1, 1), Find("Instance").transform.position);
 		Assert.True(s.Shows("icon-newplane"));
 	}
 
@@ -59,11 +35,11 @@ public class SketchingTests
 	public void AFloorTapRightAfterAnOrbitIsIgnored()
 	{
 		Session s = Session.Sketcher().Do("drag 100 100 300 150");
-		s.Do(TapFloor(2, 2));
-		Near(new Vector3(0, 1, 0), Find("Instance").transform.position);
+		s.Do(Session.TapFloor(2, 2));
+		Session.Near(new Vector3(0, 1, 0), Find("Instance").transform.position);
 		Assert.False(s.Shows("icon-newcube"));
-		s.Do("wait 0.3", TapFloor(2, 2));
-		Near(new Vector3(2, 1, 2), Find("Instance").transform.position);
+		s.Do("wait 0.3", Session.TapFloor(2, 2));
+		Session.Near(new Vector3(2, 1, 2), Find("Instance").transform.position);
 	}
 
 	[Fact]
@@ -75,8 +51,8 @@ public class SketchingTests
 		{
 			float x = -4.2f + 1.2f * i;
 			string name = shapes[i].ToLowerInvariant() + "_" + i;
-			s.Do(TapFloor(x, 0), "wait 0.5").Press("icon-new" + shapes[i].ToLowerInvariant());
-			Near(new Vector3(x, i == 7 ? 0.03f : 1, 0), Find(name).transform.position);
+			s.Do(Session.TapFloor(x, 0), "wait 0.5").Press("icon-new" + shapes[i].ToLowerInvariant());
+			Session.Near(new Vector3(x, i == 7 ? 0.03f : 1, 0), Find(name).transform.position);
 			s.Do("wait 0.1");
 			Assert.True(s.Shows(shapes[i] + " created"));
 			Assert.False(Box(name));
@@ -93,7 +69,7 @@ public class SketchingTests
 	{
 		Session s = Session.Sketcher();
 		File.WriteAllText(Path.Combine(s.Data, "tri.obj"), "v 0 0 0\nv 1 0 0\nv 0 1 0\nv 0 0 2\nf 1 2 3\nf 1 2 4 3\n");
-		s.Do(TapFloor(0, 0), "wait 0.5").Press("icon-newobj").Do("wait 0.1");
+		s.Do(Session.TapFloor(0, 0), "wait 0.5").Press("icon-newobj").Do("wait 0.1");
 		TBInputManager input = Find("Toolbox").GetComponent<TBInputManager>();
 		floor f = Find("Floor").GetComponent<floor>();
 		HUD hud = Find("HUD").GetComponent<HUD>();
@@ -115,7 +91,7 @@ public class SketchingTests
 	{
 		Session s = Session.Sketcher();
 		File.WriteAllText(Path.Combine(s.Data, "bad.obj"), "v 0 0 0\nf 1 2 x\n");
-		s.Do(TapFloor(0, 0), "wait 0.5").Press("icon-newobj").Do("wait 0.1").Press("bad.obj").Do("wait 0.5");
+		s.Do(Session.TapFloor(0, 0), "wait 0.5").Press("icon-newobj").Do("wait 0.1").Press("bad.obj").Do("wait 0.5");
 		Assert.True(s.Shows("Unable to load OBJ, simplify or re-export model"));
 		Assert.Null(Find("obj_bad.obj_0"));
 	}
@@ -123,14 +99,14 @@ public class SketchingTests
 	[Fact]
 	public void SelectFocusDragAndRaise()
 	{
-		Session s = Cubes(-2, 2).Tap("cube_0").Do("wait 0.5");
+		Session s = Session.Cubes(0, -2, 2).Tap("cube_0").Do("wait 0.5");
 		Assert.Contains("sound: AudioSelect", s.Output);
 		Assert.True(Box("cube_0") && !Box("cube_1"));
 		Assert.Equal("cube_0", Target().name);
 		s.Tap("cube_0").Do("wait 0.5");
 		Assert.True(s.Shows("icon-gravityoff") && s.Shows("icon-clone"));
 
-		s.Do(Drag("cube_0", 100, 50), "wait 0.5");
+		s.Do(Session.Drag("cube_0", 100, 50), "wait 0.5");
 		Vector3 moved = Find("cube_0").transform.position;
 		Assert.True(moved.x > -1.8f && moved.z < -0.3f, "moved to " + moved);
 		Assert.Equal(0.5f, moved.y, 3);
@@ -140,7 +116,7 @@ public class SketchingTests
 		Assert.True(s.Shows("Vertical movement enabled for object (gravity disabled)"));
 		Assert.False(Find("cube_0").rigidbody.useGravity);
 		Assert.Equal("GravityOn", Find("cube_0").GetComponent<PieMenu>().commands[1]);
-		s.Do("wait 0.5", Drag("cube_0", 0, -150), "wait 0.5");
+		s.Do("wait 0.5", Session.Drag("cube_0", 0, -150), "wait 0.5");
 		Assert.True(Find("cube_0").transform.position.y > 1.5f);
 		Assert.Equal(moved.x, Find("cube_0").transform.position.x, 3);
 		s.Do("wait 2").Hold("cube_0", 1).Do("wait 0.1");
@@ -173,7 +149,7 @@ public class SketchingTests
 	[Fact]
 	public void LandingAndBumpingPlaySoundsAndVibrate()
 	{
-		Session s = Session.Sketcher().Do(TapFloor(0, 0), "wait 0.5").Press("icon-newcube").Do("wait 1.5");
+		Session s = Session.Cubes(0, 0);
 		Assert.Contains(Vibrate, s.Output.Substring(s.Output.IndexOf("sound: AudioFloor")));
 		s.Tap("cube_0").Do("wait 0.5").Tap("cube_0").Do("wait 0.5").Press("icon-clone").Do("wait 2");
 		Assert.EndsWith("sound: AudioBump\n" + Vibrate, s.Output);
@@ -184,7 +160,7 @@ public class SketchingTests
 	{
 		Session s = Session.Sketcher();
 		Find("TransitionManager").GetComponent<vibrate>().vibrateEnabled = false;
-		s.Do(TapFloor(0, 0), "wait 0.5").Press("icon-newcube").Do("wait 1.5");
+		s.Add("icon-newcube", 0, 0);
 		Assert.Contains("sound: AudioFloor", s.Output);
 		Assert.DoesNotContain("android:", s.Output);
 	}

@@ -13,8 +13,6 @@ public class TiltTests
 
 	private static Transform Cube(string name) { return GameObject.Find(name).transform; }
 
-	private static void AssertNear(Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + ", got " + actual); }
-
 	private static void AssertPhysicsBack()
 	{
 		Assert.All(GameObject.FindGameObjectsWithTag("stdObject"), o => Assert.True(!o.rigidbody.isKinematic && o.collider.enabled));
@@ -29,10 +27,10 @@ public class TiltTests
 		Assert.True(s.Shows("Tilt device to scale"));
 		Assert.All(GameObject.FindGameObjectsWithTag("stdObject"), o => Assert.True(o.rigidbody.isKinematic && !o.collider.enabled));
 		s.Do("tilt 0 2 0", "wait 0.5");
-		AssertNear(new Vector3(1.3f, 1, 1), Cube("cube_0").localScale);
+		Session.Near(new Vector3(1.3f, 1, 1), Cube("cube_0").localScale);
 		Assert.Equal(other, Cube("cube_1").position);
 		s.Press("icon-setscalex").Do("wait 1");
-		AssertNear(new Vector3(1.3f, 1, 1), Cube("cube_0").localScale);
+		Session.Near(new Vector3(1.3f, 1, 1), Cube("cube_0").localScale);
 		AssertPhysicsBack();
 	}
 
@@ -42,7 +40,7 @@ public class TiltTests
 		Session s = CubeMenu("icon-scale").Press("icon-scalemenu");
 		Vector3 start = Cube("cube_0").position;
 		s.Do("tilt 0 -2 0", "wait 0.5");
-		AssertNear(new Vector3(0.7f, 0.7f, 0.7f), Cube("cube_0").localScale);
+		Session.Near(new Vector3(0.7f, 0.7f, 0.7f), Cube("cube_0").localScale);
 		s.Press("icon-discardscale").Do("wait 0.1");
 		Assert.Equal(Vector3.one, Cube("cube_0").localScale);
 		Assert.Equal(start, Cube("cube_0").position);
@@ -55,7 +53,7 @@ public class TiltTests
 		Session s = CubeMenu("icon-scale").Press("icon-scalemenuy").Do("tilt 0 2 0", "key Menu", "wait 0.5", "tilt 0 4 0");
 		Assert.Null(GameObject.Find("cube_0").GetComponent<SensorScaleListenerY>());
 		Assert.False(GameObject.Find("cube_0").GetComponent<stdObject>().inAction);
-		AssertNear(new Vector3(1, 1.3f, 1), Cube("cube_0").localScale);
+		Session.Near(new Vector3(1, 1.3f, 1), Cube("cube_0").localScale);
 		AssertPhysicsBack();
 	}
 
@@ -63,9 +61,9 @@ public class TiltTests
 	public void ScaleFactorOutsideQuarterToTwoKeepsLastScale()
 	{
 		Session s = CubeMenu("icon-scale").Press("icon-scalemenuz").Do("tilt 0 6 0", "tilt 0 7 0");
-		AssertNear(new Vector3(1, 1, 1.9f), Cube("cube_0").localScale);
+		Session.Near(new Vector3(1, 1, 1.9f), Cube("cube_0").localScale);
 		s.Do("tilt 0 -4.9 0", "tilt 0 -5.5 0");
-		AssertNear(new Vector3(1, 1, 0.265f), Cube("cube_0").localScale);
+		Session.Near(new Vector3(1, 1, 0.265f), Cube("cube_0").localScale);
 	}
 
 	[Fact]
@@ -74,7 +72,7 @@ public class TiltTests
 		Session s = CubeMenu("icon-rotate").Press("icon-rotatemenuz").Do("wait 0.1");
 		Assert.True(s.Shows("Tilt device to rotate"));
 		s.Do("tilt 0 2 0", "wait 0.5").Press("icon-setrotationz").Do("wait 1");
-		AssertNear(new Vector3(0, 0, 26), Cube("cube_0").rotation.eulerAngles);
+		Session.Near(new Vector3(0, 0, 26), Cube("cube_0").rotation.eulerAngles);
 		AssertPhysicsBack();
 	}
 
@@ -84,7 +82,7 @@ public class TiltTests
 		Session s = CubeMenu("icon-rotate", "drag 100 750 300 750").Do("turn 0 30 0").Press("icon-rotatemenu").Do("turn 0 50 0");
 		float yaw = Camera.main.transform.rotation.eulerAngles.y;
 		Assert.NotEqual(0f, yaw, 1);
-		AssertNear(new Vector3(0, yaw + 20, 0), Cube("cube_0").rotation.eulerAngles);
+		Session.Near(new Vector3(0, yaw + 20, 0), Cube("cube_0").rotation.eulerAngles);
 		s.Press("icon-discardrotation").Do("wait 0.5");
 		Assert.Equal(Quaternion.identity, Cube("cube_0").rotation);
 		Assert.False(Sensor.Get(Sensor.Type.RotationVector).active);
@@ -103,10 +101,10 @@ public class TiltTests
 			GameObject.Find("cube_0").AddComponent<SensorScaleListenerPlane>();
 		});
 		s.Do("tilt 0 2 0", "wait 0.5");
-		AssertNear(new Vector3(10, 20, 52), Cube("stdSlicer(Clone)").localEulerAngles);
-		AssertNear(new Vector3(1.2f, 1, 1.2f), Cube("cube_0").localScale);
+		Session.Near(new Vector3(10, 20, 52), Cube("stdSlicer(Clone)").localEulerAngles);
+		Session.Near(new Vector3(1.2f, 1, 1.2f), Cube("cube_0").localScale);
 		s.Do("tilt 0 11 0");
-		AssertNear(new Vector3(1.2f, 1, 1.2f), Cube("cube_0").localScale);
+		Session.Near(new Vector3(1.2f, 1, 1.2f), Cube("cube_0").localScale);
 		Assert.Equal(start, Cube("cube_0").position);
 	}
 }
