@@ -195,7 +195,7 @@ namespace UnityEngine
 			Component comp = original as Component;
 			GameObject src = comp != null ? comp.gameObject : (GameObject)original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-			GameObject copy = CloneTree(src, map);
+			GameObject copy = CloneTree(src, null, map);
 			copy.name = src.name + "(Clone)";
 			if (position.HasValue) copy.transform.localPosition = position.Value;
 			if (rotation.HasValue) copy.transform.localRotation = rotation.Value;
@@ -205,11 +205,12 @@ namespace UnityEngine
 			return comp != null ? map[comp] : copy;
 		}
 
-		static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
+		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
 			GameObject copy = new GameObject(src.name, true) { tag = src.tag };
 			map[src] = copy;
 			map[src.transform] = copy.transform;
+			copy.transform.parent = parent;
 			copy.transform.localPosition = src.transform.localPosition;
 			copy.transform.localRotation = src.transform.localRotation;
 			copy.transform.localScale = src.transform.localScale;
@@ -220,14 +221,7 @@ namespace UnityEngine
 				copy.components.Add(n);
 				map[c] = n;
 			}
-			foreach (Transform child in src.transform.children)
-			{
-				GameObject cc = CloneTree(child.gameObject, map);
-				Vector3 lp = cc.transform.localPosition, ls = cc.transform.localScale;
-				Quaternion lr = cc.transform.localRotation;
-				cc.transform.parent = copy.transform;
-				cc.transform.localPosition = lp; cc.transform.localRotation = lr; cc.transform.localScale = ls;
-			}
+			foreach (Transform child in src.transform.children) CloneTree(child.gameObject, copy.transform, map);
 			return copy;
 		}
 
