@@ -162,9 +162,9 @@ public class HudFilesTests
 	{
 		Session s = Session.Cubes(0, -2, 2);
 		Find("cube_1").GetComponent<stdObject>().parent = Find("cube_0").transform;
-		Find("cube_0").transform.position = new Vector3(-8, 0.5f, 0);
-		s.Do("wait 3");
+		s.Do(Session.Drag("cube_0", -450, 0), "wait 3");
 		Assert.Null(Find("cube_0"));
 		Assert.Null(Find("cube_1").GetComponent<stdObject>().parent);
+		Session.RestsOnFloor("cube_1");
 	}
 }

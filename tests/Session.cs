@@ -85,6 +85,12 @@ public sealed class Session
 		Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + ", got " + actual);
 	}
 
+	/// <summary>Asserts the object is still there and its box rests on the floor's top (y 0).</summary>
+	public static void RestsOnFloor(string objectName)
+	{
+		Assert.Equal(0, GameObject.Find(objectName).collider.bounds.min.y, 2);
+	}
+
 	/// <summary>The sketcher with a new empty scene, reached from the main menu.</summary>
 	public static Session Sketcher()
 	{

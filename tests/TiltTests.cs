@@ -20,17 +20,18 @@ public class TiltTests
 	}
 
 	[Fact]
-	public void ScaleXFollowsTiltAndSetKeepsIt()
+	public void ScaleYFollowsTiltAndSetKeepsIt()
 	{
-		Session s = CubeMenu("icon-scale").Press("icon-scalemenux").Do("wait 0.1");
+		Session s = CubeMenu("icon-scale").Press("icon-scalemenuy").Do("wait 0.1");
 		Vector3 other = Cube("cube_1").position;
 		Assert.True(s.Shows("Tilt device to scale"));
 		Assert.All(GameObject.FindGameObjectsWithTag("stdObject"), o => Assert.True(o.rigidbody.isKinematic && !o.collider.enabled));
 		s.Do("tilt 0 2 0", "wait 0.5");
-		Session.Near(new Vector3(1.3f, 1, 1), Cube("cube_0").localScale);
+		Session.Near(new Vector3(1, 1.3f, 1), Cube("cube_0").localScale);
 		Assert.Equal(other, Cube("cube_1").position);
-		s.Press("icon-setscalex").Do("wait 1");
-		Session.Near(new Vector3(1.3f, 1, 1), Cube("cube_0").localScale);
+		s.Press("icon-setscaley").Do("wait 1");
+		Session.Near(new Vector3(1, 1.3f, 1), Cube("cube_0").localScale);
+		Session.RestsOnFloor("cube_0");
 		AssertPhysicsBack();
 	}
 
@@ -50,10 +51,10 @@ public class TiltTests
 	[Fact]
 	public void PausingEndsTheScaleEdit()
 	{
-		Session s = CubeMenu("icon-scale").Press("icon-scalemenuy").Do("tilt 0 2 0", "key Menu", "wait 0.5", "tilt 0 4 0");
-		Assert.Null(GameObject.Find("cube_0").GetComponent<SensorScaleListenerY>());
+		Session s = CubeMenu("icon-scale").Press("icon-scalemenux").Do("tilt 0 2 0", "key Menu", "wait 0.5", "tilt 0 4 0");
+		Assert.Null(GameObject.Find("cube_0").GetComponent<SensorScaleListenerX>());
 		Assert.False(GameObject.Find("cube_0").GetComponent<stdObject>().inAction);
-		Session.Near(new Vector3(1, 1.3f, 1), Cube("cube_0").localScale);
+		Session.Near(new Vector3(1.3f, 1, 1), Cube("cube_0").localScale);
 		AssertPhysicsBack();
 	}
 
@@ -73,6 +74,7 @@ public class TiltTests
 		Assert.True(s.Shows("Tilt device to rotate"));
 		s.Do("tilt 0 2 0", "wait 0.5").Press("icon-setrotationz").Do("wait 1");
 		Session.Near(new Vector3(0, 0, 26), Cube("cube_0").rotation.eulerAngles);
+		Session.RestsOnFloor("cube_0");
 		AssertPhysicsBack();
 	}
 

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's physics, kept plain: colliders are world-space boxes, a
 // Rigidbody with gravity falls until it rests on top of a collider under it (OnCollisionEnter to
-// both on the first touch), entering a trigger box sends OnTriggerEnter to both, and raycasts hit
-// the nearest enabled non-trigger box.
+// both on the first touch); a collider whose top is below the body's centre supports it, so a
+// body that overlaps it a little is pushed back out onto its top, as the engine does. Entering a
+// trigger box sends OnTriggerEnter to both, and raycasts hit the nearest enabled non-trigger box.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -123,7 +124,7 @@ namespace UnityEngine
 					{
 						if (c.isTrigger || c.gameObject == rb.gameObject || !hasBox) continue;
 						Bounds o = c.bounds;
-						if (Overlap(b.min.x, b.max.x, o.min.x, o.max.x) && Overlap(b.min.z, b.max.z, o.min.z, o.max.z) && o.max.y <= b.min.y + 1e-3f && o.max.y > top)
+						if (Overlap(b.min.x, b.max.x, o.min.x, o.max.x) && Overlap(b.min.z, b.max.z, o.min.z, o.max.z) && o.max.y <= b.center.y && o.max.y > top)
 						{ top = o.max.y; support = c; }
 					}
 					float v = rb.velocity.y + gravity * dt, dy = v * dt;
