@@ -303,7 +303,11 @@ public class Host
 		if (cam != null) sb.Append("camera: position ").Append(V(cam.transform.position)).Append(" rotation ").Append(V(cam.transform.rotation.eulerAngles)).Append('\n');
 		foreach (GameObject go in Engine.SceneObjects())
 		{
-			if (cam == null || go.transform.parent != null || go.GetComponent<LineRenderer>() != null || go.GetComponent<Camera>() != null) continue;
+			LineRenderer line = go.GetComponent<LineRenderer>();
+			if (go.transform.parent == null && line != null && line.positions.Length > 0)
+				sb.AppendFormat(CultureInfo.InvariantCulture, "line: {0} from {1} to {2} width {3}\n", go.name, V(go.transform.TransformPoint(line.positions[0])),
+					V(go.transform.TransformPoint(line.positions[line.positions.Length - 1])), R(line.startWidth));
+			if (cam == null || go.transform.parent != null || line != null || go.GetComponent<Camera>() != null) continue;
 			Vector3 s = cam.WorldToScreenPoint(go.transform.position);
 			if (s.z > 0 && s.x >= 0 && s.x <= UnityEngine.Screen.width && s.y >= 0 && s.y <= UnityEngine.Screen.height)
 				sb.AppendFormat(CultureInfo.InvariantCulture, "object: {0} at {1:0},{2:0}\n", go.name, s.x, UnityEngine.Screen.height - s.y);
@@ -314,7 +318,8 @@ public class Host
 			sb.Append("stdObject: ").Append(go.name).Append(" position ").Append(V(go.transform.position)).Append(" rotation ").Append(V(go.transform.rotation.eulerAngles))
 				.Append(" scale ").Append(V(go.transform.localScale)).Append(" material ").Append(go.renderer.material != null ? go.renderer.material.name : "none")
 				.Append(" parent ").Append(std.parent != null ? std.parent.name : "none").Append(" locked ").Append(std.isLocked ? "yes" : "no")
-				.Append(" gravity ").Append(go.rigidbody.useGravity ? "yes" : "no").Append(" box ").Append(go.GetComponent<calculateBounds>().boundsEnabled ? "shown" : "hidden").Append('\n');
+				.Append(" gravity ").Append(go.rigidbody.useGravity ? "yes" : "no").Append(" box ").Append(go.GetComponent<calculateBounds>().boundsEnabled ? "shown" : "hidden")
+				.Append(" subbox ").Append(go.GetComponent<calculateSubBounds>().boundsEnabled ? "shown" : "hidden").Append('\n');
 		}
 		return sb.ToString();
 	}

@@ -78,7 +78,7 @@ public class ObjectMenuTests
 		foreach (string m in new[] { "cube_1", "cube_2" })
 		{
 			Assert.Equal("cube_0", Std(m).parent.name);
-			Assert.True(GameObject.Find(m).GetComponent<calculateSubBounds>().boundsEnabled);
+			Assert.Contains(" subbox shown", s.Host.Screen().Split('\n').Single(l => l.StartsWith("stdObject: " + m + " ")));
 			Assert.Equal("Ungroup", Session.MainMenu(m)[0]);
 		}
 		s.Press("icon-setgroup").Do("wait 0.1");

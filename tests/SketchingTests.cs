@@ -75,8 +75,8 @@ public class SketchingTests
 		HUD hud = Find("HUD").GetComponent<HUD>();
 		Assert.True(input.isFileManaging && !input.enabled && f.suppressFloor && !Camera.main.GetComponent<TBDragOrbit>().enabled);
 		Assert.True(s.Shows("Open .obj"));
-		s.Press("tri.obj");
-		Assert.True(hud.showOBJLoadMessage);
+		s.Press("tri.obj").Do("wait 0");
+		Assert.True(s.Shows("Attempting to load OBJ, please wait..."));
 		s.Do("wait 0.5");
 		Mesh mesh = Find("obj_tri.obj_0").GetComponent<MeshFilter>().mesh;
 		Assert.Equal(4, mesh.vertexCount);
@@ -126,7 +126,9 @@ public class SketchingTests
 	[Fact]
 	public void TheGridHasItsMajorAndMinorLines()
 	{
-		Session.Sketcher();
+		string screen = Session.Sketcher().Host.Screen();
+		Assert.Equal(2, screen.Split('\n').Count(l => l.StartsWith("line: gridlineMajor") && l.EndsWith("width 0.05")));
+		Assert.Contains("line: gridlineMinor(Clone) from (-5, 0, -0.5) to (5, 0, -0.5) width 0.02\n", screen);
 		GameObject[] lines = Find("grid").GetComponent<grid>().gridlines;
 		Assert.Equal(42, lines.Length);
 		Assert.Equal(2, lines.Count(l => l.name.StartsWith("gridlineMajor")));

@@ -6,7 +6,8 @@ using CompilerGenerated;
 /// <summary>
 /// File window over Application.persistentDataPath. OpenFileWindow lists the files of one
 /// extension and answers OpenFile(path) to this object; SaveFileWindow and ExportFileWindow take a
-/// name and answer SaveFile(path) or ExportFile(path), the extension added when missing.
+/// name and answer SaveFile(path) or ExportFile(path), the extension added when missing. The list
+/// shows the rows that fit above the buttons; Next shows the following ones, then the first again.
 /// </summary>
 public class FileBrowser : MonoBehaviour
 {
@@ -15,12 +16,15 @@ public class FileBrowser : MonoBehaviour
 	private string extension = ".s3d";
 	private string fileName = String.Empty;
 	private string[] files = new string[0];
+	private int firstRow;
+	private const int Rows = 8;
 	private Rect windowRect = new Rect(340, 100, 600, 500);
 
 	void OpenFileWindow(string extension)
 	{
 		files = Directory.GetFiles(Application.persistentDataPath, "*" + extension);
 		Array.Sort(files);
+		firstRow = 0;
 		Show(FileType.Open, extension);
 	}
 
@@ -54,13 +58,17 @@ public class FileBrowser : MonoBehaviour
 	{
 		if (fileType == FileType.Open)
 		{
-			for (int i = 0; i < files.Length; i++)
+			for (int i = firstRow; i < files.Length && i < firstRow + Rows; i++)
 			{
-				if (GUI.Button(new Rect(20, 40 + i * 50, 560, 40), Path.GetFileName(files[i])))
+				if (GUI.Button(new Rect(20, 40 + (i - firstRow) * 50, 560, 40), Path.GetFileName(files[i])))
 				{
 					fileWindowOpen = false;
 					SendMessage("OpenFile", files[i]);
 				}
+			}
+			if (files.Length > Rows && GUI.Button(new Rect(20, 440, 270, 40), "Next"))
+			{
+				firstRow = firstRow + Rows < files.Length ? firstRow + Rows : 0;
 			}
 		}
 		else

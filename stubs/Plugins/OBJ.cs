@@ -1,8 +1,10 @@
 // Replacement for the third-party OBJ model loader script, written from its callers: on start it
 // reads the Wavefront OBJ file at objPath (v, vt, vn, and f as a, a/b, a//c or a/b/c, polygons
-// fanned into triangles) into this object's mesh and clears the HUD's loading message; a file it
-// can't read or parse sets the HUD's failure message and removes the object.
+// fanned into triangles) into this object's mesh and, a frame later so the HUD has drawn it, clears
+// the HUD's loading message; a file it can't read or parse sets the HUD's failure message and
+// removes the object.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -12,21 +14,21 @@ public class OBJ : MonoBehaviour
 {
 	public string objPath;
 
-	void Start()
+	IEnumerator Start()
 	{
 		GameObject hudObject = GameObject.Find("HUD");
 		HUD hud = hudObject != null ? hudObject.GetComponent<HUD>() : null;
 		Mesh mesh = null;
 		try { mesh = Parse(File.ReadAllLines(objPath)); }
 		catch (Exception) { }
+		if (mesh != null) GetComponent<MeshFilter>().mesh = mesh;
+		yield return null;
 		if (hud != null) hud.showOBJLoadMessage = false;
 		if (mesh == null)
 		{
 			if (hud != null) hud.showOBJLoadFailedMessage = true;
 			Destroy(gameObject);
-			return;
 		}
-		GetComponent<MeshFilter>().mesh = mesh;
 	}
 
 	/// <summary>The mesh of the file's faces, or null when it has none.</summary>
