@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -72,7 +73,7 @@ public class HudFilesTests
 	}
 
 	[Fact]
-	public void SaveRefusesAnEmptySceneAndAnEmptyName()
+	public void SaveRefusesAnEmptySceneAndAnEmptyNameAndReportsAFailedWrite()
 	{
 		Session s = Twice(Session.Sketcher(), "icon-save");
 		Assert.True(s.Shows("Nothing to save"));
@@ -81,18 +82,37 @@ public class HudFilesTests
 		Twice(s.Add("icon-newcube", 0, 0), "icon-save").Press("Save").Do("wait 0.1");
 		Assert.True(s.Shows("Save"));
 		Assert.Empty(Directory.GetFiles(s.Data));
+		// A tagged object without the sketch components stops the write midway.
+		GameObject bare = new GameObject("bare") { tag = "stdObject" };
+		Find("TransitionManager").SendMessage("SaveFile", Path.Combine(s.Data, "broken.s3d"));
+		UnityEngine.Object.DestroyImmediate(bare);
+		s.Do("wait 0.1");
+		Assert.True(s.Shows("Could not save scene, ensure write access to path"));
+		Assert.False(s.Shows("Scene saved to " + s.Data));
 	}
 
 	[Fact]
 	public void ExportWritesObjAndMtl()
 	{
 		Session s = Session.Cubes(0, 2);
-		Twice(s, "icon-export").Do("type model").Press("Export").Do("wait 0.1");
+		Find("cube_0").transform.rotation = Quaternion.Euler(0, 90, 0);
+		// A locale whose decimal separator is a comma.
+		CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		CultureInfo.CurrentCulture = comma;
+		try { Twice(s, "icon-export").Do("type model").Press("Export").Do("wait 0.1"); }
+		finally { CultureInfo.CurrentCulture = culture; }
 		string[] obj = File.ReadAllLines(Path.Combine(s.Data, "model.obj"));
 		Assert.Contains("mtllib model.mtl", obj);
-		Assert.All(obj.Where(l => l.StartsWith("v ")), l => Assert.InRange(float.Parse(l.Split(' ')[1]), -2.51f, -1.49f));
+		Assert.All(obj.Where(l => l.StartsWith("v ")), l => Assert.InRange(float.Parse(l.Split(' ')[1], CultureInfo.InvariantCulture), -2.51f, -1.49f));
 		Assert.Contains("f 2/2/2 1/1/1 3/3/3", obj);
-		Assert.Contains("newmtl LBlue", File.ReadAllLines(Path.Combine(s.Data, "model.mtl")));
+		string[] mtl = File.ReadAllLines(Path.Combine(s.Data, "model.mtl"));
+		Assert.Contains("newmtl LBlue", mtl);
+		Assert.Contains("Kd  0.8 0.2 0.4", mtl);
+		// Normals turn with the object, then are mirrored in x as the positions are.
+		GameObject cube = Find("cube_0");
+		Assert.Equal(cube.GetComponent<MeshFilter>().mesh.normals.Select(m => cube.transform.rotation * m).Select(n => FormattableString.Invariant($"vn {-n.x} {n.y} {n.z}")),
+			obj.Where(l => l.StartsWith("vn ")));
 		Assert.True(s.Shows("OBJ exported to " + s.Data));
 	}
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.IO;
 using System.Text;
+using System.Globalization;
 
 public class ObjExporter : MonoBehaviour {
 	
@@ -74,17 +75,18 @@ public class ObjExporter : MonoBehaviour {
 			
 			// X is negated for positions and normals to go from Unity's left-handed axes to OBJ's
 			// right-handed ones.
-			stringBuilder.Append(string.Format("v {0} {1} {2}\n",-v.x,v.y,v.z));
+			stringBuilder.Append(string.Format(CultureInfo.InvariantCulture, "v {0} {1} {2}\n",-v.x,v.y,v.z));
 		}
 		stringBuilder.Append("\n");
 		
-		foreach(Vector3 v in m.normals){
-			stringBuilder.Append(string.Format("vn {0} {1} {2}\n",-v.x,v.y,v.z));
+		foreach(Vector3 v3 in m.normals){
+			Vector3 v = stdObject.transform.rotation * v3;
+			stringBuilder.Append(string.Format(CultureInfo.InvariantCulture, "vn {0} {1} {2}\n",-v.x,v.y,v.z));
 		}
 		stringBuilder.Append("\n");
 		
 		foreach(Vector3 v in m.uv){
-			stringBuilder.Append(string.Format("vt {0} {1}\n",v.x,v.y));
+			stringBuilder.Append(string.Format(CultureInfo.InvariantCulture, "vt {0} {1}\n",v.x,v.y));
 		}
 		
 		Material[] mats = stdObject.renderer.sharedMaterials;
@@ -120,9 +122,9 @@ public class ObjExporter : MonoBehaviour {
 			stringBuilder.Append(string.Format("newmtl {0}\n\n", mats[i].name));
 			// Ambient and diffuse both take the material colour; the other values are fixed.
 			// Objects sharing a material repeat its block.
-			stringBuilder.Append(string.Format("Ka  {0} {1} {2}\n", mats[i].color.r, mats[i].color.g, mats[i].color.b));
+			stringBuilder.Append(string.Format(CultureInfo.InvariantCulture, "Ka  {0} {1} {2}\n", mats[i].color.r, mats[i].color.g, mats[i].color.b));
 				
-			stringBuilder.Append(string.Format("Kd  {0} {1} {2}\n", mats[i].color.r, mats[i].color.g, mats[i].color.b));
+			stringBuilder.Append(string.Format(CultureInfo.InvariantCulture, "Kd  {0} {1} {2}\n", mats[i].color.r, mats[i].color.g, mats[i].color.b));
 			
 			stringBuilder.Append("Ks  0.9 0.9 0.9\n");
 			stringBuilder.Append("d  1.0\n");

@@ -137,12 +137,11 @@ public class calculateBounds : MonoBehaviour {
 	public void enableBoundingBox()
 	{
 		boundsEnabled = true;
-		// facelines3 and facelines4 are never given points, so they draw from whatever the prefab
-		// holds.
+		// facelines3 and facelines4 are never given points, so they stay hidden.
 		facelines1.enabled = true;
 		facelines2.enabled = true;
-		facelines3.enabled = true;
-		facelines4.enabled = true;
+		facelines3.enabled = false;
+		facelines4.enabled = false;
 		
 		sidelines1.enabled = true;
 		sidelines2.enabled = true;

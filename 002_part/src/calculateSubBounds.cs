@@ -130,11 +130,11 @@ public class calculateSubBounds : MonoBehaviour {
 	public void enableBoundingBox()
 	{
 		boundsEnabled = true;
-		// facelines3 and facelines4 are shown but never given points here.
+		// facelines3 and facelines4 are never given points, so they stay hidden.
 		facelines1.enabled = true;
 		facelines2.enabled = true;
-		facelines3.enabled = true;
-		facelines4.enabled = true;
+		facelines3.enabled = false;
+		facelines4.enabled = false;
 		
 		sidelines1.enabled = true;
 		sidelines2.enabled = true;

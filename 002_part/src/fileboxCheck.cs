@@ -35,6 +35,6 @@ public class fileboxCheck : MonoBehaviour
 	
 	IEnumerator _waiterClose() {
 		yield return new WaitForSeconds(0.1f);
-		isFileManagerOpen = false;
+		isFileManagerOpen = GameObject.Find("ButtonLoad").GetComponent<FileBrowser>().fileWindowOpen;
     }
 }

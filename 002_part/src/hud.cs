@@ -112,7 +112,7 @@ void OnGUI () {
 	// under them.
 	if (showOBJLoadMessage) {GUI.Box(new Rect(10, Screen.height-64, 400, 54), "Attempting to load OBJ, please wait...", messageStyle); }
 	if (showOBJLoadFailedMessage) {GUI.Box(new Rect(10, Screen.height-64, 560, 54), "Unable to load OBJ, simplify or re-export model", messageStyle); StartCoroutine(_waitOBJLoadFailed()); }
-	if (showLoadedMessage) {GUI.Box(new Rect(Screen.width/2-330, 10, 660, 50), "Loading scene, please be patient...", messageStyle); StartCoroutine(_waitLoaded());	}
+	if (showLoadedMessage) {GUI.Box(new Rect(Screen.width/2-330, 10, 660, 50), "Scene loaded", messageStyle); StartCoroutine(_waitLoaded());	}
 	if (showLoadFailedMessage) {GUI.Box(new Rect(Screen.width/2-330, 10, 660, 50), "Could not load scene, check path and file integrigy", messageStyle); StartCoroutine(_waitLoadFailed());	}
 	if (showSavedMessage) {GUI.Box(new Rect(Screen.width/2-330, 10, 660, 50), "Scene saved to " + Application.persistentDataPath, messageStyle); StartCoroutine(_waitSaved()); }
 	if (showSaveFailedMessage) {GUI.Box(new Rect(Screen.width/2-330, 10, 660, 50), "Could not save scene, ensure write access to path", messageStyle); StartCoroutine(_waitSaveFailed()); }

@@ -316,6 +316,7 @@ public class ingameMenu : MonoBehaviour {
 	/// </summary>
 	void SaveFile(string pathToFile){
 		StreamWriter sw = null;		
+		bool saved = false;
 		
 		try {
 			sw = File.CreateText(pathToFile);
@@ -370,6 +371,7 @@ public class ingameMenu : MonoBehaviour {
 				// Gravity
 				sw.Write(go.rigidbody.useGravity.ToString() + "\n");				
 			}						
+			saved = true;
 		}
 		
 		catch (IOException){
@@ -384,7 +386,7 @@ public class ingameMenu : MonoBehaviour {
 				if (sw != null) {
 					sw.Close();
 					
-					GameObject.Find("HUD").GetComponent<HUD>().showSavedMessage = true;
+					GameObject.Find("HUD").GetComponent<HUD>().showSavedMessage = saved;
 				}
 		}
 

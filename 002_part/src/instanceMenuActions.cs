@@ -51,13 +51,13 @@ public class instanceMenuActions : MonoBehaviour
 						string[] spl_line = line.Split(new char[] { ' ' });
 						
 						string obj_name = String.Empty;
-						// Names like "obj_file.obj_3" split on underscores, so the mesh file name
-						// is taken from index 1 and must not contain an underscore itself.
+						// Names like "obj_my_file.obj_3" (or a clone's "obj_my_file.obj_3_5") hold
+						// the mesh file name from after "obj_" to the end of its ".obj".
 						string[] objNameSplit = spl_line[0].Split(new char[] { "_"[0] });
 						bool isObjFile = false;
 						if(spl_line[0].Contains("obj_"))
 						{
-							obj_name = objNameSplit[1];
+							obj_name = spl_line[0].Substring(4, spl_line[0].LastIndexOf(".obj"));
 							isObjFile = true;
 						}
 						else
@@ -178,15 +178,15 @@ public class instanceMenuActions : MonoBehaviour
 			{
 				hud.GetComponent<HUD>().showLoadFailedMessage = true;
 			}
-			// The first tagged object found gets the bounding box and camera focus, and the loaded
-			// message is shown even after a failure.
+			// The first tagged object found gets the bounding box and camera focus; the loaded
+			// message is shown only when no failure was reported.
 			GameObject[] objects = GameObject.FindGameObjectsWithTag("stdObject");
 			if(objects.Length > 0)
 			{
 				StartCoroutine(_waitBeforeVisBB(objects[0]));
 			}
 			hud.GetComponent<HUD>().showLoadingMessage = false;
-			hud.GetComponent<HUD>().showLoadedMessage = true;
+			hud.GetComponent<HUD>().showLoadedMessage = !hud.GetComponent<HUD>().showLoadFailedMessage;
 			PlayerPrefs.DeleteKey("OpenFile");
 		}
 	}
