@@ -34,7 +34,7 @@ public class floor : MonoBehaviour
 		}
 		
 		//generating a casted ray at the position of the press
-		var ray = Camera.main.ScreenPointToRay((Vector3)gameObject.GetComponent<TBLongPress>().FingerPos);	
+		var ray = Camera.main.ScreenPointToRay(gameObject.GetComponent<TBLongPress>().FingerPos);	
 		RaycastHit hit;
 		
 		if (!collider.Raycast(ray, out hit, float.MaxValue))
@@ -78,7 +78,7 @@ public class floor : MonoBehaviour
 		}
 		
 		
-		var ray = Camera.main.ScreenPointToRay((Vector3)gameObject.GetComponent<TBTap>().FingerPos);	
+		var ray = Camera.main.ScreenPointToRay(gameObject.GetComponent<TBTap>().FingerPos);	
 		RaycastHit hit;
 		
 		if (!collider.Raycast(ray, out hit, float.MaxValue))

@@ -42,22 +42,22 @@ public class grid : MonoBehaviour {
 		for (int i = 1; i <= numSpacedGridlines; i++)
 		{
 			gridlines[(i - 1) + 2] = (GameObject)Instantiate(Resources.Load("gridlineMinor"),
-					new Vector3(transform.position.x,transform.position.y,(transform.position.z) + (_spacing*(float)i)), 
+					new Vector3(transform.position.x,transform.position.y,(transform.position.z) + (_spacing*i)), 
 					Quaternion.identity);
 			gridlines[(i - 1) + 2].GetComponent<LineRenderer>().SetWidth(_minorThickness,_minorThickness);
 			
 			gridlines[(i - 1) + 2 + numSpacedGridlines] = (GameObject)Instantiate(Resources.Load("gridlineMinor"), 
-					new Vector3(transform.position.x,transform.position.y,(transform.position.z) - (_spacing*(float)i)), 
+					new Vector3(transform.position.x,transform.position.y,(transform.position.z) - (_spacing*i)), 
 					Quaternion.identity);
 			gridlines[(i - 1) + 2 + numSpacedGridlines].GetComponent<LineRenderer>().SetWidth(_minorThickness,_minorThickness);
 			
 			gridlines[(i - 1) + 2 + numSpacedGridlines + numSpacedGridlines] = (GameObject)Instantiate(Resources.Load("gridlineMinor"), 
-					new Vector3((transform.position.x) + (_spacing*(float)i),transform.position.y,transform.position.z), 
+					new Vector3((transform.position.x) + (_spacing*i),transform.position.y,transform.position.z), 
 					Quaternion.Euler(new Vector3(0,90,0)));
 			gridlines[(i - 1) + 2 + numSpacedGridlines + numSpacedGridlines].GetComponent<LineRenderer>().SetWidth(_minorThickness,_minorThickness);
 			
 			gridlines[(i - 1) + 2 + numSpacedGridlines + numSpacedGridlines + numSpacedGridlines] = (GameObject)Instantiate(Resources.Load("gridlineMinor"), 
-					new Vector3((transform.position.x) - (_spacing*(float)i),transform.position.y,transform.position.z), 
+					new Vector3((transform.position.x) - (_spacing*i),transform.position.y,transform.position.z), 
 					Quaternion.Euler(new Vector3(0,90,0)));
 			gridlines[(i - 1) + 2 + numSpacedGridlines + numSpacedGridlines + numSpacedGridlines].GetComponent<LineRenderer>().SetWidth(_minorThickness,_minorThickness);
 		}
