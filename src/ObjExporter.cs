@@ -48,9 +48,7 @@ public class ObjExporter : MonoBehaviour {
 			sw.Close();
 		}
 		
-		string strPathForZip = pathToFile.Replace(".obj", ".mtl");
-		
-		using (StreamWriter sw = new StreamWriter(strPathForZip)){
+		using (StreamWriter sw = new StreamWriter(pathToFile.Replace(".obj", ".mtl"))){
 			sw.Write(mtlString);
 			sw.Close();
 		}
@@ -62,8 +60,6 @@ public class ObjExporter : MonoBehaviour {
 		// MultiplyVector skips the translation part, so only rotation and scale apply; position is
 		// added below.
 		emptyMat.SetTRS(stdObject.transform.position, stdObject.transform.rotation, stdObject.transform.localScale);
-		
-		int vertextTotalTemp = vertextTotal;
 		
 		Mesh m = mf.mesh;
 		StringBuilder stringBuilder = new StringBuilder();
@@ -105,7 +101,7 @@ public class ObjExporter : MonoBehaviour {
 				// Mirroring X reverses winding, so the first two indices are swapped to keep faces
 				// pointing outward. Position, uv and normal share one index because each Unity
 				// vertex holds all three.
-				stringBuilder.Append(string.Format("f {1}/{1}/{1} {0}/{0}/{0} {2}/{2}/{2}\n", tris[i]+1+vertextTotalTemp, tris[i+1]+1+vertextTotal, tris[i+2]+1+vertextTotal));
+				stringBuilder.Append(string.Format("f {1}/{1}/{1} {0}/{0}/{0} {2}/{2}/{2}\n", tris[i]+1+vertextTotal, tris[i+1]+1+vertextTotal, tris[i+2]+1+vertextTotal));
 			}
 		}
 		

@@ -22,8 +22,7 @@ public class saveScene : MonoBehaviour
 		
 		fileName = Application.persistentDataPath + "/" + fileName;
 		
-		StreamWriter sw = null;
-		sw = File.CreateText(fileName);
+		StreamWriter sw = File.CreateText(fileName);
 		foreach(FileInfo fi in fileInfo)
 		{
 			sw.WriteLine(fi.Name);
@@ -41,8 +40,7 @@ public class saveScene : MonoBehaviour
 
 	void SaveScene()
 	{
-		StreamWriter sw = null;
-		sw = File.CreateText(fileName);
+		StreamWriter sw = File.CreateText(fileName);
 		sw.WriteLine("hi");
 		sw.Close();
 	}

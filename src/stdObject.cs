@@ -57,8 +57,7 @@ public class stdObject : MonoBehaviour
 				GetComponent<stdObjectMenuActions>().AudioGroup.Play();
 				parent = null;
 				GetComponent<calculateSubBounds>().enableBoundingBox();
-				GameObject _target = camScript.target.gameObject;
-				parent = _target.transform;
+				parent = camScript.target;
 				// The parent's current transform is stored at once so Update's first delta is zero
 				// and the child does not jump.
 				parentLastPosition = parent.localPosition;
