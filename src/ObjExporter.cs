@@ -56,17 +56,17 @@ public class ObjExporter : MonoBehaviour {
 	
 	public string MeshToString(MeshFilter mf, GameObject stdObject) {
 		
-		Matrix4x4 emptyMat = new Matrix4x4();
+		Matrix4x4 trsMatrix = new Matrix4x4();
 		// MultiplyVector skips the translation part, so only rotation and scale apply; position is
 		// added below.
-		emptyMat.SetTRS(stdObject.transform.position, stdObject.transform.rotation, stdObject.transform.localScale);
+		trsMatrix.SetTRS(stdObject.transform.position, stdObject.transform.rotation, stdObject.transform.localScale);
 		
 		Mesh m = mf.mesh;
 		StringBuilder stringBuilder = new StringBuilder();
 		stringBuilder.Append("g ").Append(mf.name).Append("\n");
 		
 		foreach(Vector3 v3 in m.vertices){
-			Vector3 v3Temp = emptyMat.MultiplyVector(v3);
+			Vector3 v3Temp = trsMatrix.MultiplyVector(v3);
 			Vector3 v = new Vector3(stdObject.transform.position.x+v3Temp.x, stdObject.transform.position.y+v3Temp.y, stdObject.transform.position.z+v3Temp.z);
 			
 			// X is negated for positions and normals to go from Unity's left-handed axes to OBJ's

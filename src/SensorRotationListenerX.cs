@@ -41,8 +41,8 @@ public class SensorRotationListenerX : MonoBehaviour {
 		// 0.5 gives +6.5 degrees, y = 0 returns to the start.
 		manipulator = sensorUnits.y;
 		manipulator = manipulator * 13;
-		Vector3 maintainVectors = new Vector3(originalRotation.x + manipulator, originalRotation.y, originalRotation.z);
-		transform.localRotation = Quaternion.Euler(maintainVectors);
+		Vector3 newRotation = new Vector3(originalRotation.x + manipulator, originalRotation.y, originalRotation.z);
+		transform.localRotation = Quaternion.Euler(newRotation);
 	}
 	
 	void LateUpdate(){

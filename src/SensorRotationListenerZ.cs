@@ -42,8 +42,8 @@ public class SensorRotationListenerZ : MonoBehaviour {
 		// 0.5 gives +6.5 degrees, y = 0 returns to the start.
 		manipulator = sensorUnits.y;
 		manipulator = manipulator * 13;
-		Vector3 maintainVectors = new Vector3(originalRotation.x, originalRotation.y, originalRotation.z + manipulator);
-		transform.localRotation = Quaternion.Euler(maintainVectors);
+		Vector3 newRotation = new Vector3(originalRotation.x, originalRotation.y, originalRotation.z + manipulator);
+		transform.localRotation = Quaternion.Euler(newRotation);
 	}
 	
 	void LateUpdate(){

@@ -34,9 +34,9 @@ public class SensorScaleListenerPlane : MonoBehaviour {
 		manipulator = manipulator*.1f + 1;
 		
 		if (manipulator >= 0.25f && manipulator <= 2){
-			Vector3 maintainVectors = new Vector3(originalScale.x * manipulator, originalScale.y, originalScale.z * manipulator);
+			Vector3 newScale = new Vector3(originalScale.x * manipulator, originalScale.y, originalScale.z * manipulator);
 			// SmoothStep(0,1,1) is 1, so the target is set at once.
-			transform.localScale = Vector3.Lerp (transform.localScale, maintainVectors, Mathf.SmoothStep(0,1,1));
+			transform.localScale = Vector3.Lerp (transform.localScale, newScale, Mathf.SmoothStep(0,1,1));
 		}
 	}
 	

@@ -43,9 +43,9 @@ public class SensorScaleListenerY : MonoBehaviour {
 		manipulator = manipulator*.15f + 1;
 		
 		if (manipulator >= 0.25f && manipulator <= 2){
-			Vector3 maintainVectors = new Vector3(originalScale.x, originalScale.y * manipulator, originalScale.z);
+			Vector3 newScale = new Vector3(originalScale.x, originalScale.y * manipulator, originalScale.z);
 			// SmoothStep(0,1,1) is 1, so Lerp jumps straight to the target.
-			transform.localScale = Vector3.Lerp (transform.localScale, maintainVectors, Mathf.SmoothStep(0,1,1));
+			transform.localScale = Vector3.Lerp (transform.localScale, newScale, Mathf.SmoothStep(0,1,1));
 		}
 	}
 	

@@ -70,7 +70,7 @@ public class instanceMenuActions : MonoBehaviour
 						string parentName = spl_line[11];
 						// The material name is read from index 12 and is used only for standard
 						// shapes; imported meshes keep their own materials.
-						string parentID = spl_line[12];
+						string materialName = spl_line[12];
 						bool isLocked = Convert.ToBoolean(spl_line[13]);
 						bool isGravity = Convert.ToBoolean(spl_line[14]);
 						
@@ -92,7 +92,7 @@ public class instanceMenuActions : MonoBehaviour
 						tmp.transform.localScale = vec3_scale;
 						if(!isObjFile)
 						{
-							Material matTmp = Resources.Load(parentID) as Material;
+							Material matTmp = Resources.Load(materialName) as Material;
 							tmp.renderer.material = matTmp;
 						}
 						goNameToParent.Add(new KeyValuePair<string, string>(tmp.name, parentName));
@@ -103,14 +103,14 @@ public class instanceMenuActions : MonoBehaviour
 						if(!isGravity)
 						{
 							tmp.rigidbody.useGravity = false;
-							PieMenu[] pieMenuList2 = tmp.GetComponents<PieMenu>();
-							foreach(PieMenu pieMenu2 in pieMenuList2)
+							PieMenu[] pieMenus = tmp.GetComponents<PieMenu>();
+							foreach(PieMenu pieMenu in pieMenus)
 							{
-								if(pieMenu2.menuName == "MainMenu")
+								if(pieMenu.menuName == "MainMenu")
 								{
-									Texture2D tx2d2 = Resources.Load("icon-gravityon") as Texture2D;
-									pieMenu2.icons[1] = tx2d2;
-									pieMenu2.commands[1] = "GravityOn";
+									Texture2D gravityOnIcon = Resources.Load("icon-gravityon") as Texture2D;
+									pieMenu.icons[1] = gravityOnIcon;
+									pieMenu.commands[1] = "GravityOn";
 								}
 							}
 						}
@@ -127,8 +127,8 @@ public class instanceMenuActions : MonoBehaviour
 							{
 								if(pieMenu.menuName == "MainMenu")
 								{
-									Texture2D tx2dd = Resources.Load("icon-ungroup") as Texture2D;
-									pieMenu.icons[0] = tx2dd;
+									Texture2D ungroupIcon = Resources.Load("icon-ungroup") as Texture2D;
+									pieMenu.icons[0] = ungroupIcon;
 									pieMenu.commands[0] = "Ungroup";
 								}
 							}
@@ -143,23 +143,23 @@ public class instanceMenuActions : MonoBehaviour
 						{
 							GameObject.Find(lockObjs.Key).GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
 							GameObject.Find(lockObjs.Key).GetComponent<stdObject>().isLocked = true;
-							PieMenu[] pieMenuss = GameObject.Find(lockObjs.Key).GetComponents<PieMenu>();
-							foreach(PieMenu pieMenu in pieMenuss)
+							PieMenu[] pieMenus = GameObject.Find(lockObjs.Key).GetComponents<PieMenu>();
+							foreach(PieMenu pieMenu in pieMenus)
 							{
 								if(pieMenu.menuName == "MainMenu")
 								{
-									Texture2D tx2dd = Resources.Load("icon-unlock") as Texture2D;
-									pieMenu.icons[3] = tx2dd;
+									Texture2D unlockIcon = Resources.Load("icon-unlock") as Texture2D;
+									pieMenu.icons[3] = unlockIcon;
 									pieMenu.commands[3] = "Unlock";
 									
-									Texture2D tx2dnull = Resources.Load("icon-null") as Texture2D;
-									pieMenu.icons[0] = tx2dnull;
-									pieMenu.icons[1] = tx2dnull;
-									pieMenu.icons[2] = tx2dnull;
-									pieMenu.icons[4] = tx2dnull;
-									pieMenu.icons[5] = tx2dnull;
-									pieMenu.icons[6] = tx2dnull;
-									pieMenu.icons[7] = tx2dnull;
+									Texture2D nullIcon = Resources.Load("icon-null") as Texture2D;
+									pieMenu.icons[0] = nullIcon;
+									pieMenu.icons[1] = nullIcon;
+									pieMenu.icons[2] = nullIcon;
+									pieMenu.icons[4] = nullIcon;
+									pieMenu.icons[5] = nullIcon;
+									pieMenu.icons[6] = nullIcon;
+									pieMenu.icons[7] = nullIcon;
 
 									pieMenu.commands[0] = String.Empty;
 									pieMenu.commands[1] = String.Empty;

@@ -93,12 +93,12 @@ public class stdObjectMenuActions : MonoBehaviour {
 			HUD.GetComponent<HUD>().showCloneMessage = true;
 			
 			// Calucate where directly below the selected object is so we can make an accurate location copy
-			Vector3 up = GameObject.Find("grid").transform.TransformDirection(Vector3.down);
+			Vector3 down = GameObject.Find("grid").transform.TransformDirection(Vector3.down);
 			RaycastHit hit;
 			// The ray starts at y = 10000 straight above the object and points down the grid's
 			// down direction, so it finds the surface under the object. If nothing is hit,
 			// hit.point stays zero, and the clone is placed relative to y = 0.
-			Physics.Raycast(new Vector3(transform.position.x,10000,transform.position.z), up, out hit);			
+			Physics.Raycast(new Vector3(transform.position.x,10000,transform.position.z), down, out hit);			
 
 			// Disable any bounding box visualisatiosn
 			if(mainCam.GetComponent<TBDragOrbit>().target.tag == "stdObject")
@@ -147,8 +147,8 @@ public class stdObjectMenuActions : MonoBehaviour {
 				// if there are other objects with the same parent, clone all those objects too !!!
 				if(o.GetComponent<stdObject>().parent == transform && o != gameObject && o != tmp)
 				{
-					up = GameObject.Find("grid").transform.TransformDirection(Vector3.down);
-					Physics.Raycast(new Vector3(o.transform.position.x,10000,o.transform.position.z), up, out hit);
+					down = GameObject.Find("grid").transform.TransformDirection(Vector3.down);
+					Physics.Raycast(new Vector3(o.transform.position.x,10000,o.transform.position.z), down, out hit);
 
 					// Create the new object appropriately depending on whether it is a plane or not
 					if(!o.GetComponent<MeshFilter>().name.Contains("plane"))
@@ -1321,8 +1321,7 @@ public class stdObjectMenuActions : MonoBehaviour {
 			AudioUngroup.Play();
 			
 			// Starts true and is cleared if any other object still points at the old parent.
-			// Despite its name, true means the old parent has no members left.
-			bool parentHasMoreMembers = true;
+			bool parentHasNoMembers = true;
 			// The old parent must be read before the next line clears it. This throws if the
 			// object is not grouped, so the menu should only offer Ungroup when parent is set.
 			GameObject _parent = GetComponent<stdObject>().parent.gameObject;
@@ -1372,12 +1371,12 @@ public class stdObjectMenuActions : MonoBehaviour {
 				// Found child
 				if(o.GetComponent<stdObject>().parent == _parent.transform && o != _parent)
 				{
-					parentHasMoreMembers = false;
+					parentHasNoMembers = false;
 				}
 			}
 			
 			// Change associated let pie for the parent
-			if(parentHasMoreMembers)
+			if(parentHasNoMembers)
 			{
 				_parent.GetComponent<stdObject>().parent = null;
 				myPies = _parent.GetComponents<PieMenu>();
