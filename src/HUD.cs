@@ -180,46 +180,46 @@ void OnGUI () {
 		if (showKillMessage) {GUI.Box(new Rect(10, Screen.height-64, 430, 54), "Object deleted as it fell through the floor!", messageStyle);	StartCoroutine(_waitKill());	}	
 		// Only objects tagged "stdObject" are affected by the lock and gravity buttons. Each one
 		// is expected to carry a Rigidbody and a stdObject component.
-		GameObject[] total = GameObject.FindGameObjectsWithTag("stdObject");
+		GameObject[] objects = GameObject.FindGameObjectsWithTag("stdObject");
 		// With no tagged objects, the lock and gravity buttons and every message after this point
 		// are skipped for this pass.
-		if (total.Length == 0) return;
+		if (objects.Length == 0) return;
 		if (GUI.Button(new Rect(10, 10, 50, 50), currentTextureLock)) {
 			AudioLock.Play();
 			// The flag flips first. Exactly one of the two following blocks then runs, matching
 			// the new state.
 			isLocked = !isLocked;
 			if (isLocked) {
-				for (int i = 0; i < total.Length; i++) {
+				for (int i = 0; i < objects.Length; i++) {
 					// FreezeAll stops both position and rotation changes from physics, so locked
 					// objects stay put regardless of gravity.
-					total[i].rigidbody.constraints = RigidbodyConstraints.FreezeAll;
-					total[i].GetComponent<stdObject>().isLocked = true;
-					PieMenu[] k = total[i].GetComponents<PieMenu>() ;
-					for (int w = 0; w < k.Length; ++w) {
+					objects[i].rigidbody.constraints = RigidbodyConstraints.FreezeAll;
+					objects[i].GetComponent<stdObject>().isLocked = true;
+					PieMenu[] pieMenus = objects[i].GetComponents<PieMenu>() ;
+					for (int w = 0; w < pieMenus.Length; ++w) {
 						// Only the pie menu named "MainMenu" is rewritten. It has eight slots,
 						// indexed 0 to 7, and slot 3 always holds the lock/unlock toggle.
-						if (k[w].menuName=="MainMenu") {
+						if (pieMenus[w].menuName=="MainMenu") {
 							Texture2D currentButton = Resources.Load("icon-unlock") as Texture2D;
-							k[w].icons[3] = currentButton;
-							k[w].commands[3] = "Unlock";
+							pieMenus[w].icons[3] = currentButton;
+							pieMenus[w].commands[3] = "Unlock";
 							// While locked, every slot except 3 gets the null icon and an empty
 							// command, so unlock is the only action the menu offers.
 							Texture2D removeButton = Resources.Load("icon-null") as Texture2D;
-							k[w].icons[0] = removeButton;
-							k[w].icons[1] = removeButton;
-							k[w].icons[2] = removeButton;
-							k[w].icons[4] = removeButton;
-							k[w].icons[5] = removeButton;
-							k[w].icons[6] = removeButton;
-							k[w].icons[7] = removeButton;
-							k[w].commands[0] = string.Empty;
-							k[w].commands[1] = string.Empty;
-							k[w].commands[2] = string.Empty;
-							k[w].commands[4] = string.Empty;
-							k[w].commands[5] = string.Empty;
-							k[w].commands[6] = string.Empty;
-							k[w].commands[7] = string.Empty;
+							pieMenus[w].icons[0] = removeButton;
+							pieMenus[w].icons[1] = removeButton;
+							pieMenus[w].icons[2] = removeButton;
+							pieMenus[w].icons[4] = removeButton;
+							pieMenus[w].icons[5] = removeButton;
+							pieMenus[w].icons[6] = removeButton;
+							pieMenus[w].icons[7] = removeButton;
+							pieMenus[w].commands[0] = string.Empty;
+							pieMenus[w].commands[1] = string.Empty;
+							pieMenus[w].commands[2] = string.Empty;
+							pieMenus[w].commands[4] = string.Empty;
+							pieMenus[w].commands[5] = string.Empty;
+							pieMenus[w].commands[6] = string.Empty;
+							pieMenus[w].commands[7] = string.Empty;
 						}
 					}
 				}
@@ -227,58 +227,58 @@ void OnGUI () {
 			showLockMessage = true;
 			}
 			if (!isLocked) {
-			for (int i = 0; i < total.Length; i++) {
+			for (int i = 0; i < objects.Length; i++) {
 					// Unlocking clears all constraints, including any the object had before it was
 					// locked.
-					total[i].rigidbody.constraints = RigidbodyConstraints.None;
-					total[i].GetComponent<stdObject>().isLocked = false;
-					PieMenu[] k = total[i].GetComponents<PieMenu>() ;
-					for (int w = 0; w < k.Length; ++w) {
-						if (k[w].menuName=="MainMenu") {
+					objects[i].rigidbody.constraints = RigidbodyConstraints.None;
+					objects[i].GetComponent<stdObject>().isLocked = false;
+					PieMenu[] pieMenus = objects[i].GetComponents<PieMenu>() ;
+					for (int w = 0; w < pieMenus.Length; ++w) {
+						if (pieMenus[w].menuName=="MainMenu") {
 							// The full menu is rebuilt from the object's current state. Slot 0
 							// depends on grouping, slot 1 depends on gravity, and slots 2 and 4 to
 							// 7 are fixed.
 							Texture2D currentButton = Resources.Load("icon-lock") as Texture2D;
-							k[w].icons[3] = currentButton;
-							k[w].commands[3] = "Lock";
+							pieMenus[w].icons[3] = currentButton;
+							pieMenus[w].commands[3] = "Lock";
 							currentButton = Resources.Load("icon-delete") as Texture2D;
-							k[w].icons[2] = currentButton;
+							pieMenus[w].icons[2] = currentButton;
 							currentButton = Resources.Load("icon-clone") as Texture2D;
-							k[w].icons[4] = currentButton;
+							pieMenus[w].icons[4] = currentButton;
 							currentButton = Resources.Load("icon-rotate") as Texture2D;
-							k[w].icons[5] = currentButton;
+							pieMenus[w].icons[5] = currentButton;
 							currentButton = Resources.Load("icon-colour") as Texture2D;
-							k[w].icons[6] = currentButton;
+							pieMenus[w].icons[6] = currentButton;
 							currentButton = Resources.Load("icon-scale") as Texture2D;
-							k[w].icons[7] = currentButton;
+							pieMenus[w].icons[7] = currentButton;
 							// An object with a parent is already grouped, so slot 0 offers
 							// Ungroup. Otherwise it offers the group menu.
-							if (total[i].GetComponent<stdObject>().parent != null) {
+							if (objects[i].GetComponent<stdObject>().parent != null) {
 								currentButton = Resources.Load("icon-ungroup") as Texture2D;
-								k[w].icons[0] = currentButton;
-								k[w].commands[0] = "Ungroup";
+								pieMenus[w].icons[0] = currentButton;
+								pieMenus[w].commands[0] = "Ungroup";
 							} else {
 								currentButton = Resources.Load("icon-group") as Texture2D;
-								k[w].icons[0] = currentButton;
-								k[w].commands[0] = "GroupMenu";
+								pieMenus[w].icons[0] = currentButton;
+								pieMenus[w].commands[0] = "GroupMenu";
 							}
 							// The gravity slot offers the opposite of the object's current
 							// useGravity. Gravity changes made while the object was locked are
 							// therefore reflected here.
-							if (total[i].rigidbody.useGravity) {
+							if (objects[i].rigidbody.useGravity) {
 								currentButton = Resources.Load("icon-gravityoff") as Texture2D;
-								k[w].icons[1] = currentButton;
-								k[w].commands[1] = "GravityOff";
+								pieMenus[w].icons[1] = currentButton;
+								pieMenus[w].commands[1] = "GravityOff";
 							} else {
 								currentButton = Resources.Load("icon-gravityon") as Texture2D;
-								k[w].icons[1] = currentButton;
-								k[w].commands[1] = "GravityOn";
+								pieMenus[w].icons[1] = currentButton;
+								pieMenus[w].commands[1] = "GravityOn";
 							}
-							k[w].commands[2] = "Delete";
-							k[w].commands[4] = "Clone";
-							k[w].commands[5] = "RotateAxisMenu";
-							k[w].commands[6] = "ColourMenu";
-							k[w].commands[7] = "ScaleAxisMenu";
+							pieMenus[w].commands[2] = "Delete";
+							pieMenus[w].commands[4] = "Clone";
+							pieMenus[w].commands[5] = "RotateAxisMenu";
+							pieMenus[w].commands[6] = "ColourMenu";
+							pieMenus[w].commands[7] = "ScaleAxisMenu";
 							
 						}
 					}
@@ -295,17 +295,17 @@ void OnGUI () {
 			AudioSelect.Play();
 			isGravity = !isGravity;
 			if (isGravity) {
-				for (int i = 0; i < total.Length; i++) {
+				for (int i = 0; i < objects.Length; i++) {
 						// Locked objects are skipped entirely. Their gravity stays unchanged and
 						// their blanked menu slot 1 is not restored.
-						if (!total[i].GetComponent<stdObject>().isLocked) {
-						total[i].rigidbody.useGravity = true;
-						PieMenu[] k = total[i].GetComponents<PieMenu>() ;
-						for (int w = 0; w < k.Length; ++w) {
-							if (k[w].menuName=="MainMenu") {
+						if (!objects[i].GetComponent<stdObject>().isLocked) {
+						objects[i].rigidbody.useGravity = true;
+						PieMenu[] pieMenus = objects[i].GetComponents<PieMenu>() ;
+						for (int w = 0; w < pieMenus.Length; ++w) {
+							if (pieMenus[w].menuName=="MainMenu") {
 							Texture2D currentButton = Resources.Load("icon-gravityoff") as Texture2D;
-							k[w].icons[1] = currentButton;
-							k[w].commands[1] = "GravityOff";
+							pieMenus[w].icons[1] = currentButton;
+							pieMenus[w].commands[1] = "GravityOff";
 							}
 						}
 					}
@@ -315,15 +315,15 @@ void OnGUI () {
 			showGravityOnMessage = true;
 			}
 			if (!isGravity) {
-			for (int i = 0; i < total.Length; i++) {
-					if (!total[i].GetComponent<stdObject>().isLocked) {
-						total[i].rigidbody.useGravity = false;
-						PieMenu[] k = total[i].GetComponents<PieMenu>() ;
-						for (int w = 0; w < k.Length; ++w) {
-							if (k[w].menuName=="MainMenu") {
+			for (int i = 0; i < objects.Length; i++) {
+					if (!objects[i].GetComponent<stdObject>().isLocked) {
+						objects[i].rigidbody.useGravity = false;
+						PieMenu[] pieMenus = objects[i].GetComponents<PieMenu>() ;
+						for (int w = 0; w < pieMenus.Length; ++w) {
+							if (pieMenus[w].menuName=="MainMenu") {
 							Texture2D currentButton = Resources.Load("icon-gravityon") as Texture2D;
-							k[w].icons[1] = currentButton;
-							k[w].commands[1] = "GravityOn";
+							pieMenus[w].icons[1] = currentButton;
+							pieMenus[w].commands[1] = "GravityOn";
 							}
 						}
 					}

@@ -52,12 +52,12 @@ public class floor : MonoBehaviour
 		//toggling off any bounding boxes still shown on the objects
 		var objects = GameObject.FindGameObjectsWithTag("stdObject");
 		
-		foreach (GameObject objecta in objects)
+		foreach (GameObject go in objects)
 		{
 			// Every stdObject must carry both bounds components, or GetComponent returns null
 			// here.
-			objecta.GetComponent<calculateBounds>().disableBoundingBox();
-			objecta.GetComponent<calculateSubBounds>().disableBoundingBox();
+			go.GetComponent<calculateBounds>().disableBoundingBox();
+			go.GetComponent<calculateSubBounds>().disableBoundingBox();
 		}
 		
 		mainCam.GetComponent<TBDragOrbit>().setNewTarget(instance.transform);
@@ -94,10 +94,10 @@ public class floor : MonoBehaviour
 		
 		var objects = GameObject.FindGameObjectsWithTag("stdObject");
 		
-		foreach (GameObject objecta in objects)
+		foreach (GameObject go in objects)
 		{
-			objecta.GetComponent<calculateBounds>().disableBoundingBox();
-			objecta.GetComponent<calculateSubBounds>().disableBoundingBox();
+			go.GetComponent<calculateBounds>().disableBoundingBox();
+			go.GetComponent<calculateSubBounds>().disableBoundingBox();
 		}
 		
 		mainCam.GetComponent<TBDragOrbit>().setNewTarget(instance.transform);

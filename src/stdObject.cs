@@ -85,14 +85,14 @@ public class stdObject : MonoBehaviour
 				GetComponent<calculateSubBounds>().disableBoundingBox();
 				parent = null;
 				
-				PieMenu[] pieMenuList2 = GetComponents<PieMenu>();
-				foreach(PieMenu pieMenu2 in pieMenuList2)
+				PieMenu[] pieMenuList = GetComponents<PieMenu>();
+				foreach(PieMenu pieMenu in pieMenuList)
 				{
-					if(pieMenu2.menuName == "MainMenu")
+					if(pieMenu.menuName == "MainMenu")
 					{
-						Texture2D tx2dd = Resources.Load("icon-group") as Texture2D;
-						pieMenu2.icons[0] = tx2dd;
-						pieMenu2.commands[0] = "GroupMenu";
+						Texture2D tx2d = Resources.Load("icon-group") as Texture2D;
+						pieMenu.icons[0] = tx2d;
+						pieMenu.commands[0] = "GroupMenu";
 					}
 				}
 			}
