@@ -84,10 +84,10 @@ public class MenuButton : MonoBehaviour {
 		iTween.Defaults.easeType = iTween.EaseType.spring;
 		this.audio.Play();
 		iTween.MoveTo(gameObject, butMove, .3f);
-		StartCoroutine(_waiterButton2());
+		StartCoroutine(_waiterButtonEnable());
 	}
 	
-	IEnumerator _waiterButton2(){
+	IEnumerator _waiterButtonEnable(){
 		yield return new WaitForSeconds(.3f);
 		buttonEnabled = true;
 	}

@@ -118,11 +118,11 @@ public class ingameMenu : MonoBehaviour {
 				}
 				
 				else if (saveClick == 2){
-					GameObject[] numObjects = GameObject.FindGameObjectsWithTag("stdObject");
+					GameObject[] objects = GameObject.FindGameObjectsWithTag("stdObject");
 					
 					// With no "stdObject" objects the save is cancelled and a notice shown. The
 					// return ends this OnGUI pass, so the buttons below are not drawn this pass.
-					if (numObjects.Length == 0){
+					if (objects.Length == 0){
 						saveClick = 0;
 						saveTexture = Resources.Load("icon-save") as Texture2D;
 						GameObject.Find("HUD").GetComponent<HUD>().showNothingSaveMessage = true;
@@ -158,9 +158,9 @@ public class ingameMenu : MonoBehaviour {
 				}
 				
 				else if (exportClick == 2){										
-					GameObject[] numObjects = GameObject.FindGameObjectsWithTag("stdObject");					
+					GameObject[] objects = GameObject.FindGameObjectsWithTag("stdObject");					
 
-					if (numObjects.Length == 0){
+					if (objects.Length == 0){
 						exportTexture = Resources.Load("icon-export") as Texture2D;
 						exportClick = 0;
 						
@@ -170,7 +170,7 @@ public class ingameMenu : MonoBehaviour {
 						return;
 					}
 	
-					else if (numObjects.Length == 1 && numObjects[0].name.Contains("sphere_")){
+					else if (objects.Length == 1 && objects[0].name.Contains("sphere_")){
 						exportTexture = Resources.Load("icon-export") as Texture2D;
 						exportClick = 0;
 						

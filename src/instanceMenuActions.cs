@@ -17,7 +17,7 @@ public class instanceMenuActions : MonoBehaviour
 	private bool fileManOpen;
 	private string message = String.Empty;
 	private float alpha = 1f;
-	private char pathChar = "/"[0];
+	private char pathChar = '/';
 
 	void Awake()
 	{
@@ -53,7 +53,7 @@ public class instanceMenuActions : MonoBehaviour
 						string obj_name = String.Empty;
 						// Names like "obj_my_file.obj_3" (or a clone's "obj_my_file.obj_3_5") hold
 						// the mesh file name from after "obj_" to the end of its ".obj".
-						string[] objNameSplit = spl_line[0].Split(new char[] { "_"[0] });
+						string[] objNameSplit = spl_line[0].Split(new char[] { '_' });
 						bool isObjFile = false;
 						if(spl_line[0].Contains("obj_"))
 						{
@@ -92,8 +92,7 @@ public class instanceMenuActions : MonoBehaviour
 						tmp.transform.localScale = vec3_scale;
 						if(!isObjFile)
 						{
-							Material matTmp = Resources.Load(materialName) as Material;
-							tmp.renderer.material = matTmp;
+							tmp.renderer.material = Resources.Load(materialName) as Material;
 						}
 						goNameToParent.Add(new KeyValuePair<string, string>(tmp.name, parentName));
 						goNameToLock.Add(new KeyValuePair<string, bool>(tmp.name, isLocked));
@@ -306,7 +305,7 @@ public class instanceMenuActions : MonoBehaviour
 	{
 		hud.GetComponent<HUD>().showOBJLoadMessage = true;
 		audio.Play();
-		string[] split = pathToFile.Split("/"[0]);
+		string[] split = pathToFile.Split(pathChar);
 		// The file name is placed between "obj_" and the index, for example "obj_chair.obj_4",
 		// which is the form the loader splits.
 		string newName = "obj_" + split[split.Length - 1] + "_" + objectIndex++;
